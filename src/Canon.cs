@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty behaviour; it adds nothing at runtime.
+/// </summary>
+public class Canon : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+using Spine.Unity;
+
+public class LevelBoss : MonoBehaviour {
+    public ISkeletonAnimation skeAni;
+}
