@@ -5,7 +5,6 @@ using Spine;
 using Spine.Unity;
 using System.Linq;
 using DG.Tweening;
-using Form.RPG.OpenWorld;
 /// <summary>
 /// Swimming enemy that patrols horizontally, turns on contact with trnTarget2 and fires a bullet
 /// toward the player when the player is in front and close.

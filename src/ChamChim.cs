@@ -17,7 +17,7 @@ public partial class ChamChim : MonoBehaviour
     public float force = 100;
     Rigidbody2D rigid2d;
     CircleCollider2D collider2d;
-    SKEnemyCheck checkUp2;
+    SkEnemyCheck checkUp2;
     /// <summary>
     /// posInit anchors the snap depth used by CheckDow.
     /// </summary>

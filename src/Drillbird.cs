@@ -5,7 +5,6 @@ using Spine;
 using Spine.Unity;
 using System.Linq;
 using DG.Tweening;
-using Form.RPG.OpenWorld;
 
 /// <summary>
 /// Flyer that waits, then dives 15 units left across the player's path and disables at the end.

@@ -42,6 +42,7 @@ public class ManagerSound : MonoBehaviour
         Buydone,
         Wedy,
         Power;
+    public AudioClip ring;
     private float _soundVolume, _musicVolume;
 
     public float SoundVolume

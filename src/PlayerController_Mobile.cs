@@ -4,6 +4,7 @@ using Com.LuisPedroFonseca.ProCamera2D;
 using DG.Tweening;
 using UnityEngine;
 using CnControls;
+using Spine.Unity;
 
 public class PlayerController_Mobile : MonoBehaviour
 {

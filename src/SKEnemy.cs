@@ -9,6 +9,8 @@ public class SKEnemy : MonoBehaviour
     public SkeletonAnimation skAni;
     internal MonoBehaviour cls;
     public LayerMask layerMask;
+    public SkEnemyCheck checkUp;
+    public LayerMask vacham;
     public TypeAttack[] typesAttack;
     public bool isDie;
 

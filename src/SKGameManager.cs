@@ -11,6 +11,7 @@ public class SKGameManager : MonoBehaviour {
 
     public PanelParent tabPanel;
     internal static SKGameManager Instance;
+    public static bool Unlock;
     public Sprite[] spriteStar;
     public Sprite[] spriteWeapon;
     public Intro intro;
