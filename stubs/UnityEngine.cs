@@ -361,7 +361,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in Engine.objects.ToArray())
             {
-                if (go.destroyed || !go.activeInHierarchy) continue;
+                if (go.destroyed || go.isAsset || !go.activeInHierarchy) continue;
                 if (typeof(T) == typeof(GameObject)) return go as T;
                 foreach (Component c in go.components)
                     if (c is T t && !c.destroyed) return t;
@@ -923,6 +923,8 @@ namespace UnityEngine
         {
             foreach (Component c in go.components.ToArray())
             {
+                // A body leaves the simulation with its object and comes back at rest.
+                if (c is Rigidbody2D rb) { rb.velocity = Vector2.zero; rb.angularVelocity = 0f; }
                 if (c is Behaviour b && b.onEnableCalled)
                 {
                     b.onEnableCalled = false;

@@ -74,3 +74,50 @@ public sealed class GameRun : IDisposable
         try { Directory.Delete(Data, true); } catch (IOException) { }
     }
 }
+
+public static class GameRunPlay
+{
+    public static PlayerController_Mobile Player => PlayerController_Mobile.Ins;
+
+    /// <summary>
+    /// Plays a level of the first map from the map screen.
+    /// </summary>
+    public static void PlayLevel(this GameRun game, int level)
+    {
+        game.Do("click MapLv/LevelMap/Levels2/Level" + level, "wait 0.5");
+    }
+
+    /// <summary>
+    /// Holds the on-screen Right until the player passes x, then lets go; false if it never does.
+    /// </summary>
+    public static bool RunTo(this GameRun game, float x, float seconds = 10f)
+    {
+        game.Do("axis Horizontal 1");
+        for (int i = 0; i < seconds * 60 && Player.transform.position.x < x; i++) Engine.Step();
+        game.Do("axis Horizontal 0");
+        return Player.transform.position.x >= x;
+    }
+}
+
+public static class GameRunResults
+{
+    /// <summary>
+    /// Puts the player before level 1-1's finish and walks it in; the complete panel follows.
+    /// </summary>
+    public static void FinishLevel(this GameRun game)
+    {
+        Vector3 finish = game.Find("Map/Objects/Target").transform.position;
+        GameRunPlay.Player.transform.position = finish - new Vector3(2, 0);
+        game.RunTo(finish.x - 0.5f);
+        game.Do("wait 3");
+    }
+
+    /// <summary>
+    /// Drops the player into level 1-1's pit; the game-over panel follows.
+    /// </summary>
+    public static void FallIntoThePit(this GameRun game)
+    {
+        GameRunPlay.Player.transform.position = new Vector3(26.5f, -5f);
+        game.Do("wait 3");
+    }
+}
