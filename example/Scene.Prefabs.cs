@@ -58,6 +58,7 @@ public static partial class Scene
 
         // The finish: the player's "Finish" trigger walks it in and completes the level.
         Prefab("Prefabs/Objects/Target", MapObject(TypeObjects.Target, "Finish", "Default", new Vector2(0.64f, 1.28f), true));
+        MapObjects();
     }
 
     /// <summary>
@@ -105,5 +106,8 @@ public static partial class Scene
         walker.trnTarget1 = LineProbe(redmush.transform, "LedgeProbe", new Vector3(-0.45f, -0.1f), new Vector3(-0.45f, -0.6f));
         walker.trnCheckDie = LineProbe(redmush.transform, "GroundProbe", new Vector3(0, -0.35f), new Vector3(0, -0.6f));
         Prefab("Prefabs/Enemy/Redmush", redmush);
+        WalkingEnemies();
+        RoamingEnemies();
+        Bosses();
     }
 }
