@@ -213,7 +213,7 @@ public static partial class Scene
         item.txtCoin = Label("Reward", row.transform);
         item.imgAvatar = Img("Avatar", row.transform, "quest");
         Transform bar = Ui("Bar", row.transform).transform;
-        item.imgProgress = Img("Progress", bar);
+        item.imgProgress = Img("Fill", bar);
         item.txtProgress = Label("Progress", bar);
         item.btnDone = Btn("BtnClaim", row.transform);
         quests.prefabQuest = Prefab("Prefabs/UI/Quest", row).GetComponent<ItemQuest>();

@@ -465,12 +465,12 @@ public class ManagerAds : AdsBase
 
     #region ads commad
     /// <summary>
-    /// Does nothing when the NoAds pref is 1. IsShowBanner records the request so closing an
+    /// Does nothing once remove-ads is bought. IsShowBanner records the request so closing an
     /// offline full ad can restore the banner.
     /// </summary>
     public override void ShowBanner()
     {
-        if (PlayerPrefs.GetInt("NoAds", 0) == 1)
+        if (CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetBool("NoAds"))
         {
             return;
         }
@@ -540,7 +540,7 @@ public class ManagerAds : AdsBase
     /// </summary>
     public override void ShowFull()
     {
-        if (PlayerPrefs.GetInt("NoAds", 0) == 1)
+        if (CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetBool("NoAds"))
         {
             return;
         }

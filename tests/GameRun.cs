@@ -30,6 +30,9 @@ public sealed class GameRun : IDisposable
     public void Start(string configUrl = "http://localhost:9/config.xml")
     {
         Application.logMessageReceived -= OnLog;
+        // A new process starts with the game's static state empty; this event is the part of it that would
+        // otherwise keep the listeners of earlier runs.
+        GameBackupController.OnLoadDataComplete = null;
         Scene.Build(Data);
         Resources.Register("apiLink", new TextAsset(configUrl));
         Application.logMessageReceived += OnLog;
