@@ -244,8 +244,10 @@ public static partial class Scene
         login.txtLogin = Label("Text", login.btnLogin.transform, "Login");
         popup.SetActive(false);
         controller.FacebookLoginPopup = login;
-        // The map screen's Facebook button logs in, or out when signed in (an inspector event).
+        // The map screen's Facebook button logs in, or out when signed in, and its more-games button shows the
+        // studio's other games (inspector events).
         Btn("BtnFacebook", parent, () => FacebookController.Instance.OnButtonLoginClick());
+        Btn("BtnMoreGames", parent, () => ManagerAds.Instance.ShowMoregamne());
 
         GameObject messages = Ui("Messages", parent);
         SKMessages toast = messages.AddComponent<SKMessages>();

@@ -168,7 +168,7 @@ public class GoogleAds : MonoBehaviour
 
 	private void RequestInterstitial()
 	{
-        if (interstitial == null)
+        if (interstitial != null && interstitial.IsLoaded())
         {
             return;
         }

@@ -17,17 +17,17 @@ public sealed class GameRun : IDisposable
     public readonly List<string> Errors = new List<string>();
     public readonly List<string> Log = new List<string>();
 
-    public GameRun(string data = null, string configUrl = "http://localhost:9/config.xml")
+    public GameRun(string data = null, string configUrl = "http://localhost:9/config.xml", Action setup = null)
     {
         Data = data ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Engine.PrintLog = false;
-        Start(configUrl);
+        Start(configUrl, setup);
     }
 
     /// <summary>
     /// Starts the program again on the same data folder, as a user restarting it.
     /// </summary>
-    public void Start(string configUrl = "http://localhost:9/config.xml")
+    public void Start(string configUrl = "http://localhost:9/config.xml", Action setup = null)
     {
         Application.logMessageReceived -= OnLog;
         // A new process starts with the game's static state empty; this event is the part of it that would
@@ -35,6 +35,7 @@ public sealed class GameRun : IDisposable
         GameBackupController.OnLoadDataComplete = null;
         Scene.Build(Data);
         Resources.Register("apiLink", new TextAsset(configUrl));
+        setup?.Invoke();
         Application.logMessageReceived += OnLog;
         Do("wait 0.1");
     }
