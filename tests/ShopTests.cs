@@ -15,6 +15,16 @@ public class ShopTests
         return game;
     }
 
+    /// <summary>
+    /// Opens the shop, chooses an item of a tab ("Weapons/Weapon1", "Outfits/Outfit1") and presses Buy.
+    /// </summary>
+    static void Buy(GameRun game, string item)
+    {
+        game.Do("click MapLv/UI/BtnShop", "wait 0.6");
+        if (item.StartsWith("Outfits")) game.Do("click MapLv/PanelShop/BtnOutfits", "wait 0.2");
+        game.Do("click MapLv/PanelShop/" + item, "wait 0.5", "click MapLv/PanelShop/PopupShop/Box/BtnBuy", "wait 0.5");
+    }
+
     [Fact]
     public void TheSettingsSlidersChangeTheVolumesAndKeepThemAfterARestart()
     {
@@ -42,8 +52,7 @@ public class ShopTests
     {
         using (var game = AtMapScreen(500))
         {
-            game.Do("click MapLv/UI/BtnShop", "wait 0.6", "click MapLv/PanelShop/Weapons/Weapon1", "wait 0.5");
-            game.Do("click MapLv/PanelShop/PopupShop/Box/BtnBuy", "wait 0.5");
+            Buy(game, "Weapons/Weapon1");
             Assert.Equal(200, ObscuredPrefs.GetInt("coin"));
             Assert.True(ObscuredPrefs.GetBool("weapon1"));
             game.Do("click MapLv/PanelShop/PopupShop/Box/BtnUse", "wait 0.5");
@@ -62,8 +71,7 @@ public class ShopTests
     {
         using (var game = AtMapScreen(100))
         {
-            game.Do("click MapLv/UI/BtnShop", "wait 0.6", "click MapLv/PanelShop/Weapons/Weapon2", "wait 0.5");
-            game.Do("click MapLv/PanelShop/PopupShop/Box/BtnBuy", "wait 0.5");
+            Buy(game, "Weapons/Weapon2");
             Assert.False(ObscuredPrefs.GetBool("weapon2"));
             Assert.True(game.Active("MapLv/PanelBuyCoin"));
             game.Do("click MapLv/PanelBuyCoin/BtnYes", "wait 0.3");
@@ -104,8 +112,7 @@ public class ShopTests
         {
             game.Do("click MapLv/BtnFacebook", "wait 0.3");
             Assert.True(FB.IsLoggedIn);
-            game.Do("click MapLv/UI/BtnShop", "wait 0.6", "click MapLv/PanelShop/BtnOutfits", "wait 0.2");
-            game.Do("click MapLv/PanelShop/Outfits/Outfit1", "wait 0.5", "click MapLv/PanelShop/PopupShop/Box/BtnBuy", "wait 0.5");
+            Buy(game, "Outfits/Outfit1");
             Assert.True(ObscuredPrefs.GetBool("skin1"));
 
             PlayerPrefs.DeleteAll();
@@ -123,8 +130,7 @@ public class ShopTests
     {
         using (var game = AtMapScreen(1000))
         {
-            game.Do("click MapLv/UI/BtnShop", "wait 0.6", "click MapLv/PanelShop/Weapons/Weapon1", "wait 0.5");
-            game.Do("click MapLv/PanelShop/PopupShop/Box/BtnBuy", "wait 0.5");
+            Buy(game, "Weapons/Weapon1");
             Assert.True(game.Active("MapLv/GameBackup/FacebookLoginPopup"));
             game.Do("click MapLv/GameBackup/FacebookLoginPopup/BtnLogin", "wait 0.3");
             Assert.True(FB.IsLoggedIn);
