@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Boss3's snowball: flies from the boss to Pos and melts there.
+/// Boss3's snowball: flies from the boss to Pos and melts there. It is kept under trnDestroy, whose
+/// children are sent "Destroy" when a level is built, so none is left flying into the next level.
 /// </summary>
 public class SnowBallCs : MonoBehaviour
 {
@@ -15,5 +16,10 @@ public class SnowBallCs : MonoBehaviour
         {
             gameObject.SetActive(false);
         }
+    }
+
+    void Destroy()
+    {
+        Destroy(gameObject);
     }
 }
