@@ -26,6 +26,8 @@ public class CaDinhDau : MonoBehaviour
         trnPlayer = PlayerController_Mobile.Ins.transform;
         cls = GetComponent<SKEnemy>();
         isDie = false;
+        gameObject.layer = LayerMask.NameToLayer("Enemy");
+        cls.skAni.skeleton.a = 1;
         arrow = 1;
         cls.skAni.AnimationName = "boi";
         cls.skAni.loop = true;
