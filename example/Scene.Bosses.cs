@@ -11,21 +11,11 @@ public static partial class Scene
     static void Bosses()
     {
         SKEnemy redmush = Resources.Load<SKEnemy>("Prefabs/Enemy/Redmush");
-        GameObject drop = WeaponDrop();
+        // The ammo pickup that eggs and acid drop.
+        GameObject drop = Resources.Load<GameObject>("Prefabs/ItemPlayer/WeaponItem");
         Boss1Prefab(drop, redmush);
         Boss2Prefab(drop, redmush);
         Boss3Prefab();
-    }
-
-    /// <summary>
-    /// The ammo pickup that eggs and acid drop: the WeaponItem pickup, tagged already since the
-    /// droppers place it without SKItemPlayer.Init.
-    /// </summary>
-    static GameObject WeaponDrop()
-    {
-        GameObject go = Body("WeaponItem", null, "WeaponItem", "Default", new Vector2(0.5f, 0.5f), true, true);
-        go.AddComponent<SKItemPlayer>().type = TypeItemPlayer.WeaponItem;
-        return Engine.MakePrefab(go);
     }
 
     /// <summary>

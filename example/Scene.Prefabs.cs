@@ -19,7 +19,7 @@ public static partial class Scene
         Rigid(weapon, false, 0f).freezeRotation = false;
         Wepon wepon = weapon.AddComponent<Wepon>();
         wepon.sprite = Weapons.Select(w => Sprite.Placeholder("weapon" + w.id, 0.3f, 0.3f)).ToArray();
-        wepon.collisionMask = LayerMask.GetMask("Ground", "Wall", "Rock");
+        wepon.collisionMask = LayerMask.GetMask("Ground", "Wall");
         wepon.rotationSpeed = -720f;
         wepon.speed = 10f;
         Prefab("Prefabs/Wepon", weapon);
@@ -33,7 +33,9 @@ public static partial class Scene
     {
         foreach (TypeItemPlayer type in System.Enum.GetValues(typeof(TypeItemPlayer)))
         {
-            GameObject go = Body(type.ToString(), null, "Untagged", "Default", new Vector2(0.5f, 0.5f), true, true);
+            // Tagged already, for the pickups that droppers place without SKItemPlayer.Init.
+            string tag = type == TypeItemPlayer.Cell ? "CellItem" : type == TypeItemPlayer.Star ? "Sprout" : type.ToString();
+            GameObject go = Body(type.ToString(), null, tag, "Default", new Vector2(0.5f, 0.5f), true, true);
             go.AddComponent<SKItemPlayer>();
             if (type == TypeItemPlayer.Coin) go.AddComponent<Coin>();
             if (type == TypeItemPlayer.Fapfap) go.AddComponent<Fapfap>();

@@ -90,7 +90,9 @@ public static partial class Scene
         {
             field.SetValue(sound, new AudioClip(field.Name, field.Name.StartsWith("Amb") || field.Name == "Homeamb" ? 60f : 0.5f));
         }
-        Go("DataManager", go.transform).AddComponent<DataManager>();
+        // The hints of the level's HuongDan signs, by their order from the left.
+        Go("DataManager", go.transform).AddComponent<DataManager>().spritesHuongDan =
+            Enumerable.Range(1, 8).Select(i => Sprite.Placeholder("huongdan" + i)).ToArray();
         return go;
     }
 

@@ -76,7 +76,6 @@ public class GunPlayer : MonoBehaviour
            trnPlayer.rotation = gun.transform.rotation;
            ManagerSound.Instance.PlaySound(ManagerSound.Instance.Canonshoot);
            isActivate = false;
-           StartCoroutine(SetActivate());
            trnPlayer.localScale = Vector3.one;
            // Pivot-to-muzzle direction, normalised so only AddForceForPlayer sets the strength.
            Vector3 dir = trnNongSung.position - transform.position;

@@ -21,6 +21,10 @@ public class MayDapNgang : MonoBehaviour
         dau.transform.localPosition = posDau;
         Move();
     }
+    // GamePlayManager sends "Set" to every stomper and requires a receiver; it reads no Delay for this one.
+    void Set(float prDelay)
+    {
+    }
     private void Move()
     {
         // Flips the target each call, so the 3-second tweens alternate between stretching and

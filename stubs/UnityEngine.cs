@@ -925,6 +925,7 @@ namespace UnityEngine
             {
                 // A body leaves the simulation with its object and comes back at rest.
                 if (c is Rigidbody2D rb) { rb.velocity = Vector2.zero; rb.angularVelocity = 0f; }
+                if (c is Collider2D col) Physics2D.Left(col);
                 if (c is Behaviour b && b.onEnableCalled)
                 {
                     b.onEnableCalled = false;
@@ -1880,6 +1881,7 @@ namespace UnityEngine
         public bool isTrigger;
         public bool usedByEffector;
         public Vector2 offset;
+        public PhysicsMaterial2D sharedMaterial;
         [NonSerialized] internal int id;
         [NonSerialized] internal Shape shape;
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
@@ -1922,6 +1924,13 @@ namespace UnityEngine
     }
 
     public class Collider : Component { }
+
+    /// <summary>Only the bounce: a contact takes the larger bounciness of its two colliders.</summary>
+    public sealed class PhysicsMaterial2D : Object
+    {
+        public float bounciness;
+        public PhysicsMaterial2D(string name = "") { this.name = name; }
+    }
 
     public class Effector2D : Behaviour
     {
@@ -2210,6 +2219,13 @@ namespace UnityEngine
             if (c is Rigidbody2D rb) bodies.Remove(rb);
         }
 
+        /// <summary>As callbacksOnDisable: a collider whose object goes inactive ends its contacts at once, with the exit messages.</summary>
+        internal static void Left(Collider2D c)
+        {
+            foreach (var k in triggers.Keys.Where(k => k.Item1 == c || k.Item2 == c).ToList()) { triggers.Remove(k); Trigger(k, "OnTriggerExit2D"); }
+            foreach (var k in collisions.Keys.Where(k => k.Item1 == c || k.Item2 == c).ToList()) { Vector2 n = collisions[k]; collisions.Remove(k); Collide(k, n, "OnCollisionExit2D"); }
+        }
+
         static bool Active(Collider2D c) => !c.destroyed && c.m_Enabled && !c.m_GameObject.isAsset && c.m_GameObject.activeInHierarchy;
         static bool Active(Rigidbody2D b) => !b.destroyed && b.simulated && !b.m_GameObject.isAsset && b.m_GameObject.activeInHierarchy;
 
@@ -2291,11 +2307,13 @@ namespace UnityEngine
         static void Resolve(Collider2D a, Rigidbody2D ra, bool dynA, Collider2D b, Rigidbody2D rb, bool dynB, Vector2 n, float depth)
         {
             float shareA = dynA && dynB ? rb.mass / (ra.mass + rb.mass) : dynA ? 1f : 0f;
-            if (dynA) Push(ra, -n * (depth * shareA), -n);
-            if (dynB) Push(rb, n * (depth * (1f - shareA)), n);
+            float bounce = Math.Max(a.sharedMaterial?.bounciness ?? 0f, b.sharedMaterial?.bounciness ?? 0f);
+            if (dynA) Push(ra, -n * (depth * shareA), -n, bounce);
+            if (dynB) Push(rb, n * (depth * (1f - shareA)), n, bounce);
         }
 
-        static void Push(Rigidbody2D body, Vector2 move, Vector2 outward)
+        /// <summary>Out of the overlap; the speed into the contact is stopped or, above 1 (the velocity threshold), bounced back.</summary>
+        static void Push(Rigidbody2D body, Vector2 move, Vector2 outward, float bounce)
         {
             if ((body.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) move.x = 0f;
             if ((body.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) move.y = 0f;
@@ -2303,7 +2321,7 @@ namespace UnityEngine
             foreach (Collider2D c in colliders)
                 if (c.shape != null && c.attachedRigidbody == body) c.shape.Move(move);
             float into = Vector2.Dot(body.velocity, outward);
-            if (into < 0f) body.velocity -= outward * into;
+            if (into < 0f) body.velocity -= outward * into * (into < -1f ? 1f + bounce : 1f);
         }
 
         static void Trigger((Collider2D, Collider2D) k, string message)
