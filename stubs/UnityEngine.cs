@@ -2284,9 +2284,12 @@ namespace UnityEngine
             var oldT = triggers; var oldC = collisions;
             triggers = newTriggers; collisions = newCollisions;
             foreach (var k in oldT.Keys) if (!newTriggers.ContainsKey(k)) Trigger(k, "OnTriggerExit2D");
-            foreach (var k in newTriggers.Keys) Trigger(k, oldT.ContainsKey(k) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
+            // A contact whose collider an earlier message switched off gets no message.
+            foreach (var k in newTriggers.Keys.ToList())
+                if (triggers.ContainsKey(k) && Active(k.Item1) && Active(k.Item2)) Trigger(k, oldT.ContainsKey(k) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
             foreach (var k in oldC.Keys) if (!newCollisions.ContainsKey(k)) Collide(k, oldC[k], "OnCollisionExit2D");
-            foreach (var k in newCollisions) Collide(k.Key, k.Value, oldC.ContainsKey(k.Key) ? "OnCollisionStay2D" : "OnCollisionEnter2D");
+            foreach (var k in newCollisions.ToList())
+                if (collisions.ContainsKey(k.Key) && Active(k.Key.Item1) && Active(k.Key.Item2)) Collide(k.Key, k.Value, oldC.ContainsKey(k.Key) ? "OnCollisionStay2D" : "OnCollisionEnter2D");
         }
 
         /// <summary>A one-way platform's collider only holds bodies of its mask that come down onto its top.</summary>

@@ -125,3 +125,19 @@ public static class GameRunResults
         game.Do("wait 3");
     }
 }
+
+public static class GameRunLevels
+{
+    /// <summary>
+    /// Plays any level (map and level from 0) from the map screen, opening it in the save first.
+    /// </summary>
+    public static void PlayLevel(this GameRun game, int map, int level)
+    {
+        MapLevelManager.Instance.MapLevelInfor.Maps[map].Levels[level].IsOpen = true;
+        MapLevelManager.Instance.CurMap = map;
+        game.Do("wait 1");
+        game.PlayLevel(level + 1);
+    }
+
+    public static float Column(int col) => col * 0.64f + 0.32f;
+}

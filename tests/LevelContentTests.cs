@@ -1,0 +1,128 @@
+using System.Linq;
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+using Xunit;
+
+public class LevelContentTests
+{
+    static PlayerController_Mobile Player => PlayerController_Mobile.Ins;
+
+    static GameRun AtLevel(int map, int level)
+    {
+        var game = new GameRun();
+        game.ToMapScreen();
+        game.PlayLevel(map, level);
+        return game;
+    }
+
+    /// <summary>
+    /// Puts the player at x on the ground, facing right, with ammo, and throws the weapon.
+    /// </summary>
+    static void ShootFrom(GameRun game, float x)
+    {
+        Player.transform.position = new Vector3(x, -5.9f);
+        game.Do("wait 0.3", "axis Horizontal 1", "axis Horizontal 0");
+        Player.weaPons = 5;
+        game.Do("button Fire1");
+    }
+
+    [Fact]
+    public void EveryLevelBuildsItsContentAndPlacesThePlayerWithoutErrors()
+    {
+        using (var game = AtLevel(0, 0))
+        {
+            for (int map = 0; map < 3; map++)
+            {
+                for (int level = 0; level < 13; level++)
+                {
+                    MapLevelManager.Instance.CurMap = map;
+                    MapLevelManager.Instance.CurLevel = level;
+                    GamePlayManager.Instance.Init();
+                    Assert.Equal(GameRunLevels.Column(3), Player.transform.position.x, 1);
+                    // Boss2 starts its first attack by an Invoke 5 s after it wakes; a level left sooner would
+                    // leave that Invoke to start a coroutine on the boss put away.
+                    game.Do(level == 12 ? "wait 5.5" : "wait 0.5");
+                    Assert.True(Player.gameObject.activeInHierarchy);
+                    Assert.Equal(level < 12, game.Active("Map/Objects/Target"));
+                }
+            }
+            Assert.True(game.Errors.Count == 0, string.Join("\n", game.Errors.Take(3)));
+            Assert.DoesNotContain(game.Log, l => l.StartsWith("Animation not found"));
+        }
+    }
+
+    [Fact]
+    public void AShotKillsAWalkerWhichCountsInTheTotal()
+    {
+        using (var game = AtLevel(0, 1))
+        {
+            GameObject crysmush = game.Find("Map/Monster/Crysmush");
+            int kills = ObscuredPrefs.GetInt("total_enemy");
+            ShootFrom(game, crysmush.transform.position.x - 2.5f);
+            game.Do("wait 0.5");
+            Assert.Equal("chet ban", crysmush.GetComponent<SKEnemy>().skAni.AnimationName);
+            Assert.Equal(kills + 1, ObscuredPrefs.GetInt("total_enemy"));
+            game.Do("wait 2");
+            Assert.False(crysmush.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void AShotBreaksABrickButNotASolidOne()
+    {
+        using (var game = AtLevel(1, 1))
+        {
+            var rocks = GamePlayManager.Instance.trnObjects.Cast<Transform>().Where(t => t.name == "Rock" && t.gameObject.activeSelf).ToList();
+            GameObject brick = rocks.Single(r => Mathf.Abs(r.position.x - GameRunLevels.Column(8)) < 0.1f).gameObject;
+            GameObject solid = rocks.Single(r => Mathf.Abs(r.position.x - GameRunLevels.Column(10)) < 0.1f).gameObject;
+            ShootFrom(game, GameRunLevels.Column(6));
+            game.Do("wait 1");
+            Assert.False(brick.activeSelf);
+            ShootFrom(game, GameRunLevels.Column(9) - 0.1f);
+            game.Do("wait 1");
+            Assert.True(solid.activeSelf);
+            Assert.Null(Object.FindObjectOfType<Wepon>());
+        }
+    }
+
+    [Fact]
+    public void TheMagnetPullsTheCoinsNearbyToThePlayer()
+    {
+        using (var game = AtLevel(1, 8))
+        {
+            var coins = GamePlayManager.Instance.trnItem.GetComponentsInChildren<Coin>();
+            int coin = Player.coin;
+            Player.transform.position = new Vector3(GameRunLevels.Column(10), -5.9f);
+            Assert.True(game.RunTo(GameRunLevels.Column(12)));
+            Assert.True(Player.magNet);
+            game.Do("wait 2");
+            Assert.All(coins, c => Assert.False(c.gameObject.activeSelf));
+            Assert.Equal(coin + coins.Length, Player.coin);
+            game.Do("wait 3");
+            Assert.False(Player.magNet);
+        }
+    }
+
+    [Fact]
+    public void BeatingABossWithTheWeaponCompletesItsLevel()
+    {
+        using (var game = AtLevel(2, 12))
+        {
+            Boss3Cs boss = game.Find("Map/Monster/Boss3").GetComponent<Boss3Cs>();
+            Assert.Equal(10, boss.blood);
+            Player.weaPons = 50;
+            for (int i = 0; i < 400 && !game.Active("GamePlay/HUD/PanelComplete"); i++)
+            {
+                Player.cells = 3;
+                if (Player.controllerActive && (Player.transform.position.x > 7.5f || Player.transform.position.x < 4f))
+                {
+                    Player.transform.position = new Vector3(6f, -5.9f);
+                    game.Do("wait 0.2", "axis Horizontal 1", "axis Horizontal 0");
+                }
+                game.Do("button Fire1", "wait 0.3");
+            }
+            Assert.True(boss.blood <= 0);
+            Assert.True(game.Active("GamePlay/HUD/PanelComplete"));
+        }
+    }
+}
