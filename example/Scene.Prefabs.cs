@@ -67,9 +67,12 @@ public static partial class Scene
     /// An enemy's shared parts: SKEnemy with its Spine placeholder and the attacks that kill it,
     /// the body and, for walkers, a wall probe ahead, a ledge line ahead and a ground line below.
     /// </summary>
-    static GameObject Enemy(TypeEnemy type, float radius, SkeletonDataAsset data, params TypeAttack[] attacks)
+    static GameObject Enemy(TypeEnemy type, float radius, SkeletonDataAsset data, params TypeAttack[] attacks) =>
+        Enemy(type, new Vector2(radius * 2, radius * 2), true, data, attacks);
+
+    static GameObject Enemy(TypeEnemy type, Vector2 size, bool round, SkeletonDataAsset data, TypeAttack[] attacks)
     {
-        GameObject go = Body(type.ToString(), null, "Enemy", "Enemy", new Vector2(radius * 2, radius * 2), false, true);
+        GameObject go = Body(type.ToString(), null, "Enemy", "Enemy", size, false, round);
         go.GetComponent<SpriteRenderer>().enabled = false;
         Rigid(go);
         SKEnemy enemy = go.AddComponent<SKEnemy>();

@@ -113,18 +113,8 @@ public static partial class Scene
     /// <summary>
     /// Enemy() with a box body instead of a circle.
     /// </summary>
-    static GameObject BoxEnemy(TypeEnemy type, Vector2 size, SkeletonDataAsset data, params TypeAttack[] attacks)
-    {
-        GameObject go = Body(type.ToString(), null, "Enemy", "Enemy", size, false);
-        go.GetComponent<SpriteRenderer>().enabled = false;
-        Rigid(go);
-        SKEnemy enemy = go.AddComponent<SKEnemy>();
-        enemy.type = type;
-        enemy.skAni = Skeleton(Go("Graphics", go.transform), data);
-        enemy.typesAttack = attacks;
-        enemy.layerMask = LayerMask.GetMask("Ground", "Wall");
-        return go;
-    }
+    static GameObject BoxEnemy(TypeEnemy type, Vector2 size, SkeletonDataAsset data, params TypeAttack[] attacks) =>
+        Enemy(type, size, false, data, attacks);
 
     static Transform Gun(Transform enemy, Vector3 local)
     {
