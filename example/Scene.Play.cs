@@ -10,6 +10,16 @@ using UnityEngine.UI;
 // the GamePlay tab (the HUD with its controls and the complete, game-over and pause panels).
 public static partial class Scene
 {
+    /// <summary>
+    /// A panel's animation, which plays on while the panel stops the game's time.
+    /// </summary>
+    static SkeletonAnimation PanelSkeleton(Transform parent, string name, SkeletonDataAsset data, string animation = "")
+    {
+        SkeletonAnimation ske = Skeleton(Go(name, parent), data, animation);
+        ske.unscaledTime = true;
+        return ske;
+    }
+
     static SkeletonDataAsset PlayerData() => Data("player", "nghi 1", "di chuyen:0.6", "jump:0.5", "roi tu do:0.5", "leo tuong:0.5",
         "atk:0.2", "bi danh:0.3", "boi 1:0.5", "boi 2:0.8", "chet 1:1");
 
@@ -164,7 +174,7 @@ public static partial class Scene
         PanelComplete panel = go.AddComponent<PanelComplete>();
         Transform box = Ui("Box", go.transform).transform;
         box.localScale = Vector3.zero;
-        panel.ske = Skeleton(Go("Title", box), Data("complete", "in:1"));
+        panel.ske = PanelSkeleton(box, "Title", Data("complete", "in:1"));
         panel.skAni = panel.ske;
         panel.light = Img("Light", box, "light");
         panel.trnStar = StarRow(box);
@@ -181,7 +191,7 @@ public static partial class Scene
         PanelGameOver panel = go.AddComponent<PanelGameOver>();
         Transform box = Ui("Box", go.transform).transform;
         box.localScale = Vector3.zero;
-        panel.ske = Skeleton(Go("Title", box), Data("gameover", "in:1"));
+        panel.ske = PanelSkeleton(box, "Title", Data("gameover", "in:1"));
         panel.skAni = panel.ske;
         panel.trnStar = StarRow(box);
         panel.txtCoin = Label("Coin", box);
@@ -197,7 +207,7 @@ public static partial class Scene
     {
         GameObject go = Ui("PanelPause", parent, false);
         PanelPause panel = go.AddComponent<PanelPause>();
-        panel.skAni = Skeleton(Go("Player", go.transform), PlayerData(), "nghi 1");
+        panel.skAni = PanelSkeleton(go.transform, "Player", PlayerData(), "nghi 1");
         panel.sliderMusic = Slide("SliderMusic", go.transform, v => panel.ChangeMusic());
         panel.sliderSound = Slide("SliderSound", go.transform, v => panel.ChangeSound());
         panel.btnMap = Btn("BtnMap", go.transform);

@@ -218,6 +218,8 @@ namespace Spine.Unity
         [SerializeField] string animationName;
         public bool loop;
         public float timeScale = 1f;
+        /// <summary>The runtime's option to play on unscaled time, as a panel shown while the game's time stands still.</summary>
+        public bool unscaledTime;
         [NonSerialized] Spine.AnimationState animationState;
 
         public Spine.AnimationState AnimationState { get { if (!valid) Initialize(false); return animationState; } }
@@ -253,7 +255,7 @@ namespace Spine.Unity
 
         void Update()
         {
-            if (valid) animationState.Update(Time.deltaTime * timeScale);
+            if (valid) animationState.Update((unscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * timeScale);
         }
     }
 

@@ -119,8 +119,11 @@ public class ResultTests
             Assert.Equal(0f, Time.timeScale);
             Assert.False(game.Active("GamePlay/HUD/UI"));
             float x = GameRunPlay.Player.transform.position.x;
-            game.Do("axis Horizontal 1", "wait 1", "axis Horizontal 0");
+            int loops = 0;
+            game.Find("GamePlay/HUD/PanelPause/Player").GetComponent<SkeletonAnimation>().AnimationState.Complete += (s, t, n) => loops++;
+            game.Do("axis Horizontal 1", "wait 2.5", "axis Horizontal 0");
             Assert.Equal(x, GameRunPlay.Player.transform.position.x, 3);
+            Assert.True(loops >= 2);
 
             game.Find("GamePlay/HUD/PanelPause/SliderMusic").GetComponent<Slider>().value = 0.3f;
             Assert.Equal(0.3f, ManagerSound.Instance.Backgound.volume, 3);
