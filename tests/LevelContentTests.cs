@@ -125,4 +125,33 @@ public class LevelContentTests
             Assert.True(game.Active("GamePlay/HUD/PanelComplete"));
         }
     }
+
+    [Fact]
+    public void Boss2sAcidBurstsIntoAPickupOrAnEnemyAndIsThrownAgainFromThePool()
+    {
+        using (var game = AtLevel(1, 12))
+        {
+            Player.transform.position = new Vector3(GameRunLevels.Column(2), -5.9f);
+            var thrown = new System.Collections.Generic.HashSet<CucAxit>();
+            int bursts = 0;
+            bool wasActive = false;
+            for (int i = 0; i < 30 * 60; i++)
+            {
+                Player.cells = 3;
+                Engine.Step();
+                CucAxit acid = Object.FindObjectOfType<CucAxit>();
+                if (acid != null) thrown.Add(acid);
+                bool active = thrown.Any(a => a.gameObject.activeSelf);
+                if (wasActive && !active) bursts++;
+                wasActive = active;
+            }
+            // Two acids fly at a time, every round: the pool keeps two and throws them again.
+            Assert.True(bursts >= 3);
+            Assert.Equal(2, thrown.Count);
+            int dropped = GamePlayManager.Instance.trnItem.GetComponentsInChildren<SKItemPlayer>().Length
+                + GamePlayManager.Instance.trnMonster.GetComponentsInChildren<Redmush>(true).Length;
+            Assert.True(dropped > 0);
+            Assert.Empty(game.Errors);
+        }
+    }
 }
