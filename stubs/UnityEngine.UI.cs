@@ -57,7 +57,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] protected Color m_Color = Color.white;
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-        public bool raycastTarget = true;
         public RectTransform rectTransform => transform as RectTransform;
         public virtual void SetNativeSize() { }
     }

@@ -217,7 +217,6 @@ namespace UnityEngine
         public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
         public Vector3 min => center - size / 2f;
         public Vector3 max => center + size / 2f;
-        public Vector3 extents => size / 2f;
     }
 
     public static class Mathf
@@ -225,8 +224,6 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
-        public const float Infinity = float.PositiveInfinity;
-        public const float Epsilon = float.Epsilon;
         public static float Abs(float f) => Math.Abs(f);
         public static int Abs(int f) => Math.Abs(f);
         public static float Sin(float f) => (float)Math.Sin(f);
@@ -254,8 +251,6 @@ namespace UnityEngine
         }
         public static float Round(float f) => (float)Math.Round(f, MidpointRounding.ToEven);
         public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
-        public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), 1.1920929E-07f * 8f);
     }
 
     public static class Random
@@ -293,7 +288,6 @@ namespace UnityEngine
         public static implicit operator int(LayerMask m) => m.m_Mask;
         public static implicit operator LayerMask(int i) => new LayerMask { m_Mask = i };
         public static int NameToLayer(string name) => Array.IndexOf(names, name);
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
         public static int GetMask(params string[] layerNames)
         {
             int mask = 0;
@@ -350,7 +344,6 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             Engine.ScheduleDestroy(obj, t);
         }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
 
         public static T Instantiate<T>(T original) where T : Object => Cloner.Instantiate(original, null, false, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Cloner.Instantiate(original, parent, false, null, null);
@@ -410,7 +403,6 @@ namespace UnityEngine
                 return true;
             }
         }
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -504,7 +496,6 @@ namespace UnityEngine
         public Transform transform => m_GameObject?.m_Transform;
         public override string name { get { return m_GameObject?.name; } set { if (m_GameObject != null) m_GameObject.name = value; } }
         public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
-        public bool CompareTag(string t) => m_GameObject.tag == t;
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
         public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
@@ -554,7 +545,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
         public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-        public bool IsInvoking(string methodName) => Engine.invokes.Any(i => i.owner == this && i.method == methodName);
     }
 
     public class ScriptableObject : Object
@@ -703,11 +693,9 @@ namespace UnityEngine
             bool nowActive = m_GameObject.activeInHierarchy;
             if (wasActive != nowActive) Engine.ActiveChanged(m_GameObject, nowActive);
         }
-        public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
 
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.children.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
             if (m_Parent == null) return;
@@ -715,7 +703,6 @@ namespace UnityEngine
             m_Parent.children.Insert(Mathf.Clamp(index, 0, m_Parent.children.Count), this);
         }
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
         /// <summary>A child by name, or by a path of names separated by '/'.</summary>
         public Transform Find(string n)
         {
@@ -1309,7 +1296,6 @@ namespace UnityEngine
         public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
         public static float unscaledDeltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
@@ -1333,15 +1319,13 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-        static readonly bool[] mouseHeld = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
+        static readonly bool[] mouseHeld = new bool[3], mouseDown = new bool[3];
         public static Vector3 mousePosition { get; set; }
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-        public static bool GetMouseButton(int button) => mouseHeld[button];
         public static bool GetMouseButtonDown(int button) => mouseDown[button];
-        public static bool GetMouseButtonUp(int button) => mouseUp[button];
 
         /// <summary>Host call: a key goes down or up before the next frame.</summary>
         public static void SetKey(KeyCode key, bool pressed)
@@ -1353,13 +1337,12 @@ namespace UnityEngine
         public static void SetMouseButton(int button, bool pressed)
         {
             if (pressed && !mouseHeld[button]) mouseDown[button] = true;
-            if (!pressed && mouseHeld[button]) mouseUp[button] = true;
             mouseHeld[button] = pressed;
         }
         internal static void EndFrame()
         {
             down.Clear(); up.Clear();
-            for (int i = 0; i < 3; i++) mouseDown[i] = mouseUp[i] = false;
+            for (int i = 0; i < 3; i++) mouseDown[i] = false;
         }
         internal static void Reset()
         {
@@ -1464,7 +1447,6 @@ namespace UnityEngine
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => S.strings.TryGetValue(key, out string v) ? v : defaultValue;
         public static bool HasKey(string key) => S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key);
-        public static void DeleteKey(string key) { Remove(key); dirty = true; }
         public static void DeleteAll() { store = new Store(); dirty = true; }
         public static void Save() { dirty = true; Flush(); }
     }
@@ -1624,7 +1606,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
         public Material sharedMaterial;
         public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
@@ -1648,7 +1629,6 @@ namespace UnityEngine
 
     public sealed class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         public float aspect => (float)Screen.width / Screen.height;
         /// <summary>The first enabled camera tagged MainCamera.</summary>
@@ -1685,14 +1665,11 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        public bool mute;
         [NonSerialized] float playedAt = -1f;
         public bool isPlaying => playedAt >= 0f && (loop || clip == null || Time.unscaledTime - playedAt < clip.length);
         public void Play() { playedAt = Time.unscaledTime; }
         public void Pause() { playedAt = -1f; }
         public void Stop() { playedAt = -1f; }
-        public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
     }
 
     public sealed class ParticleSystem : Component
@@ -1812,8 +1789,6 @@ namespace UnityEngine.Events
         /// <summary>Host call: the inspector's wiring of this event to a method of an object.</summary>
         public void AddPersistentListener(UnityAction call) { m_PersistentCalls.Add(PersistentCall.From(call)); }
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke()
         {
             foreach (PersistentCall p in m_PersistentCalls.ToArray()) p.Invoke(null);
@@ -1829,8 +1804,6 @@ namespace UnityEngine.Events
         /// <summary>Host call: the inspector's wiring of this event to a method of an object.</summary>
         public void AddPersistentListener(Delegate call) { m_PersistentCalls.Add(PersistentCall.From(call)); }
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke(T0 arg0)
         {
             foreach (PersistentCall p in m_PersistentCalls.ToArray()) p.Invoke(new object[] { arg0 });
@@ -1866,7 +1839,6 @@ namespace UnityEngine
             get { return (constraints & RigidbodyConstraints2D.FreezeRotation) != 0; }
             set { constraints = value ? constraints | RigidbodyConstraints2D.FreezeRotation : constraints & ~RigidbodyConstraints2D.FreezeRotation; }
         }
-        public Vector2 position => transform.position;
         public void AddForce(Vector2 f) { AddForce(f, ForceMode2D.Force); }
         public void AddForce(Vector2 f, ForceMode2D mode)
         {
@@ -1889,11 +1861,10 @@ namespace UnityEngine
         {
             get
             {
-                Shape s = Physics2D.ShapeOf(this);
+                Shape s = BuildShape();
                 return new Bounds((s.min + s.max) / 2f, s.max - s.min);
             }
         }
-        public bool OverlapPoint(Vector2 p) => Physics2D.ShapeOf(this).Contains(p);
         internal abstract Shape BuildShape();
     }
 
@@ -1946,7 +1917,6 @@ namespace UnityEngine
     {
         public Collider2D collider { get; internal set; }
         public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody => collider?.attachedRigidbody;
         public GameObject gameObject => collider?.gameObject;
         public Transform transform => collider?.transform;
         public Vector2 normal { get; internal set; }
@@ -1959,7 +1929,6 @@ namespace UnityEngine
         public Vector2 normal { get; internal set; }
         public float distance { get; internal set; }
         public Transform transform => collider?.transform;
-        public Rigidbody2D rigidbody => collider?.attachedRigidbody;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
@@ -2182,7 +2151,6 @@ namespace UnityEngine
     public static class Physics2D
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = -1;
         public static Vector2 gravity = new Vector2(0f, -9.81f);
         public static bool queriesHitTriggers = true;
         public static bool queriesStartInColliders = true;
@@ -2190,6 +2158,8 @@ namespace UnityEngine
         static readonly List<Collider2D> colliders = new List<Collider2D>();
         static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
         static int nextId;
+        // This step's active colliders and the body each belongs to (none for a static collider).
+        static readonly Dictionary<Collider2D, Rigidbody2D> attached = new Dictionary<Collider2D, Rigidbody2D>();
         static Dictionary<(Collider2D, Collider2D), Vector2> triggers = new Dictionary<(Collider2D, Collider2D), Vector2>();
         static Dictionary<(Collider2D, Collider2D), Vector2> collisions = new Dictionary<(Collider2D, Collider2D), Vector2>();
 
@@ -2203,7 +2173,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            colliders.Clear(); bodies.Clear(); triggers.Clear(); collisions.Clear();
+            colliders.Clear(); bodies.Clear(); attached.Clear(); triggers.Clear(); collisions.Clear();
             Array.Clear(ignoreMatrix, 0, 32);
             gravity = new Vector2(0f, -9.81f);
             queriesHitTriggers = queriesStartInColliders = true;
@@ -2229,7 +2199,6 @@ namespace UnityEngine
         static bool Active(Collider2D c) => !c.destroyed && c.m_Enabled && !c.m_GameObject.isAsset && c.m_GameObject.activeInHierarchy;
         static bool Active(Rigidbody2D b) => !b.destroyed && b.simulated && !b.m_GameObject.isAsset && b.m_GameObject.activeInHierarchy;
 
-        internal static Shape ShapeOf(Collider2D c) => c.BuildShape();
 
         // ---- the step
         internal static void Simulate(float dt)
@@ -2250,7 +2219,7 @@ namespace UnityEngine
             }
 
             var active = colliders.Where(Active).ToList();
-            var attached = new Dictionary<Collider2D, Rigidbody2D>();
+            attached.Clear();
             foreach (Collider2D c in active)
             {
                 Rigidbody2D rb = c.attachedRigidbody;
@@ -2321,8 +2290,8 @@ namespace UnityEngine
             if ((body.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) move.x = 0f;
             if ((body.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) move.y = 0f;
             body.transform.position += (Vector3)move;
-            foreach (Collider2D c in colliders)
-                if (c.shape != null && c.attachedRigidbody == body) c.shape.Move(move);
+            foreach (var pair in attached)
+                if (pair.Value == body) pair.Key.shape.Move(move);
             float into = Vector2.Dot(body.velocity, outward);
             if (into < 0f) body.velocity -= outward * into * (into < -1f ? 1f + bounce : 1f);
         }
@@ -2396,7 +2365,6 @@ namespace UnityEngine
             return new RaycastHit2D();
         }
 
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) => PointHit(point, layerMask).collider;
 
         public static Collider2D OverlapCircle(Vector2 point, float radius) => OverlapCircle(point, radius, DefaultRaycastLayers);
         public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask) => OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
