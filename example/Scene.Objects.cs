@@ -7,17 +7,6 @@ public static partial class Scene
 {
     static readonly Vector2 TileBox = new Vector2(0.64f, 0.64f);
 
-    /// <summary>
-    /// A map object whose body is a box, or a circle of diameter size.x when round, moved off the pivot by offset.
-    /// </summary>
-    static GameObject MapObject(TypeObjects type, string tag, string layer, Vector2 size, bool trigger, Vector2 offset, bool round = false)
-    {
-        GameObject go = Body(type.ToString(), null, tag, layer, size, trigger, round);
-        go.GetComponent<Collider2D>().offset = offset;
-        go.AddComponent<SKObject>();
-        return go;
-    }
-
     /// <summary>A child sprite, with a collider when a size is given.</summary>
     static GameObject Part(string name, Transform parent, Vector3 local, string tag = "Untagged", string layer = "Default",
         Vector2? size = null, bool trigger = true, bool round = false)

@@ -43,9 +43,13 @@ public static partial class Scene
         }
     }
 
-    static GameObject MapObject(TypeObjects type, string tag, string layer, Vector2 size, bool trigger)
+    /// <summary>
+    /// A map object whose body is a box, or a circle of diameter size.x when round, moved off the pivot by offset.
+    /// </summary>
+    static GameObject MapObject(TypeObjects type, string tag, string layer, Vector2 size, bool trigger, Vector2 offset = default(Vector2), bool round = false)
     {
-        GameObject go = Body(type.ToString(), null, tag, layer, size, trigger);
+        GameObject go = Body(type.ToString(), null, tag, layer, size, trigger, round);
+        go.GetComponent<Collider2D>().offset = offset;
         go.AddComponent<SKObject>();
         return go;
     }
