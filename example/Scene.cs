@@ -53,7 +53,7 @@ public static partial class Scene
     static void ProjectSettings()
     {
         int enemyDie = LayerMask.NameToLayer("EnemyDie"), injured = LayerMask.NameToLayer("PlayerInjured");
-        foreach (string layer in new[] { "CheckGround", "PlayerInjured", "Enemy", "EnemyDie", "Boss", "Headrock" })
+        foreach (string layer in new[] { "Default", "CheckGround", "PlayerInjured", "Enemy", "EnemyDie", "Boss", "Headrock" })
         {
             Physics2D.IgnoreLayerCollision(enemyDie, LayerMask.NameToLayer(layer));
         }

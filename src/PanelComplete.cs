@@ -47,9 +47,9 @@ public class PanelComplete : MonoBehaviour
     }
     IEnumerator ShowStar()
     {
-        // Level 13 always shows all three stars; other levels show one per sprout, so sprouts
-        // above 3 would index past the star children.
-        if (GamePlayManager.level == 13)
+        // The 13th level (12, counted from 0) always shows all three stars; other levels show one
+        // per sprout, so sprouts above 3 would index past the star children.
+        if (GamePlayManager.level == 12)
         {
             for (int i = 0; i < 3; i++)
             {

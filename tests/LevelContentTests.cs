@@ -16,13 +16,11 @@ public class LevelContentTests
     }
 
     /// <summary>
-    /// Puts the player at x on the ground, facing right, with ammo, and throws the weapon.
+    /// Walks right to x, taking the level's pickups on the way, and throws the weapon.
     /// </summary>
     static void ShootFrom(GameRun game, float x)
     {
-        Player.transform.position = new Vector3(x, -5.9f);
-        game.Do("wait 0.3", "axis Horizontal 1", "axis Horizontal 0");
-        Player.weaPons = 5;
+        Assert.True(game.RunTo(x));
         game.Do("button Fire1");
     }
 
@@ -39,6 +37,11 @@ public class LevelContentTests
                     MapLevelManager.Instance.CurLevel = level;
                     GamePlayManager.Instance.Init();
                     Assert.Equal(GameRunLevels.Column(3), Player.transform.position.x, 1);
+                    // Before the first enemy lies a weapon pickup for each enemy that a shot kills.
+                    var enemies = GamePlayManager.Instance.trnMonster.GetComponentsInChildren<SKEnemy>();
+                    float first = enemies.Select(e => e.transform.position.x).DefaultIfEmpty(float.MaxValue).Min();
+                    int ammo = GamePlayManager.Instance.trnItem.GetComponentsInChildren<SKItemPlayer>().Count(i => i.name == "WeaponItem" && i.transform.position.x < first);
+                    Assert.True(ammo >= enemies.Count(e => e.typesAttack.Contains(TypeAttack.Bullet)), "level " + (map + 1) + "-" + (level + 1));
                     // Boss2 starts its first attack by an Invoke 5 s after it wakes; a level left sooner would
                     // leave that Invoke to start a coroutine on the boss put away.
                     game.Do(level == 12 ? "wait 5.5" : "wait 0.5");
@@ -58,12 +61,30 @@ public class LevelContentTests
         {
             GameObject crysmush = game.Find("Map/Monster/Crysmush");
             int kills = ObscuredPrefs.GetInt("total_enemy");
-            ShootFrom(game, crysmush.transform.position.x - 2.5f);
+            ShootFrom(game, GameRunLevels.Column(6) + 0.3f);
             game.Do("wait 0.5");
             Assert.Equal("chet ban", crysmush.GetComponent<SKEnemy>().skAni.AnimationName);
             Assert.Equal(kills + 1, ObscuredPrefs.GetInt("total_enemy"));
             game.Do("wait 2");
             Assert.False(crysmush.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void ASecondShotAtAFadingEnemyPassesItAndTheKillCountsOnce()
+    {
+        using (var game = AtLevel(0, 7))
+        {
+            Transform drillbird = game.Find("Map/Monster/Drillbird").transform;
+            int kills = ObscuredPrefs.GetInt("total_enemy");
+            Assert.True(game.RunTo(GameRunLevels.Column(6) + 0.3f));
+            Assert.Equal(2, Player.weaPons);
+            // It dives at the player 5 s after the level starts, while the Poisonmelon is up its path.
+            for (int i = 0; i < 6 * 60 && drillbird.position.x > 12f; i++) Engine.Step();
+            game.Do("button Fire1", "wait 0.3", "button Fire1", "wait 0.5");
+            Assert.Equal("chet", drillbird.GetComponent<SKEnemy>().skAni.AnimationName);
+            Assert.Equal(0, Player.weaPons);
+            Assert.Equal(kills + 1, ObscuredPrefs.GetInt("total_enemy"));
         }
     }
 
@@ -75,7 +96,7 @@ public class LevelContentTests
             var rocks = GamePlayManager.Instance.trnObjects.Cast<Transform>().Where(t => t.name == "Rock" && t.gameObject.activeSelf).ToList();
             GameObject brick = rocks.Single(r => Mathf.Abs(r.position.x - GameRunLevels.Column(8)) < 0.1f).gameObject;
             GameObject solid = rocks.Single(r => Mathf.Abs(r.position.x - GameRunLevels.Column(10)) < 0.1f).gameObject;
-            ShootFrom(game, GameRunLevels.Column(6));
+            ShootFrom(game, GameRunLevels.Column(6) + 0.3f);
             game.Do("wait 1");
             Assert.False(brick.activeSelf);
             ShootFrom(game, GameRunLevels.Column(9) - 0.1f);
@@ -104,25 +125,19 @@ public class LevelContentTests
     }
 
     [Fact]
-    public void BeatingABossWithTheWeaponCompletesItsLevel()
+    public void BeatingABossWithTheLevelsOwnWeaponsCompletesItsLevelWithThreeStars()
     {
         using (var game = AtLevel(2, 12))
         {
             Boss3Cs boss = game.Find("Map/Monster/Boss3").GetComponent<Boss3Cs>();
             Assert.Equal(10, boss.blood);
-            Player.weaPons = 50;
-            for (int i = 0; i < 400 && !game.Active("GamePlay/HUD/PanelComplete"); i++)
-            {
-                Player.cells = 3;
-                if (Player.controllerActive && (Player.transform.position.x > 7.5f || Player.transform.position.x < 4f))
-                {
-                    Player.transform.position = new Vector3(6f, -5.9f);
-                    game.Do("wait 0.2", "axis Horizontal 1", "axis Horizontal 0");
-                }
-                game.Do("button Fire1", "wait 0.3");
-            }
+            Assert.True(game.RunTo(GameRunLevels.Column(10) + 0.3f));
+            for (int i = 0; i < 20 && Player.weaPons > 0; i++) game.Do("button Fire1", "wait 0.3");
+            game.Do("wait 3");
             Assert.True(boss.blood <= 0);
             Assert.True(game.Active("GamePlay/HUD/PanelComplete"));
+            game.Do("wait 3");
+            for (int star = 1; star <= 3; star++) Assert.True(game.Active("GamePlay/HUD/PanelComplete/Box/Stars/Star" + star));
         }
     }
 
