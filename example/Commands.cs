@@ -16,7 +16,7 @@ using UnityEngine.UI;
 public static class Commands
 {
     public const string Help =
-        "Commands: wait <seconds> | tap | click <path> | hold <key> | release <key> | press <key>\n" +
+        "Commands: wait <seconds> | tap | click <path> | slide <path> <value> | hold <key> | release <key> | press <key>\n" +
         "  axis <name> <value> | button <name> | show <path> | prefs | quit\n" +
         "  keys: Space F G P R S D LeftArrow RightArrow Alpha1; axes: Horizontal; buttons: Jump Fire1";
 
@@ -42,6 +42,8 @@ public static class Commands
                     return "";
                 case "click":
                     return Click(arg);
+                case "slide":
+                    return Drag(arg);
                 case "hold":
                     Input.SetKey(Key(arg), true);
                     Engine.Step();
@@ -104,6 +106,24 @@ public static class Commands
     }
 
     /// <summary>
+    /// A drag of a slider's handle to a value ("path value"): the slider takes it and tells its
+    /// listeners.
+    /// </summary>
+    static string Drag(string arg)
+    {
+        int space = arg.LastIndexOf(' ');
+        string path = arg.Substring(0, space);
+        GameObject go = Engine.Find(path);
+        if (go == null) return "No object at " + path;
+        if (!go.activeInHierarchy) return path + " is not active";
+        Slider slider = go.GetComponent<Slider>();
+        if (slider == null) return "No slider at " + path;
+        slider.value = Number(arg.Substring(space + 1));
+        Engine.Step();
+        return "";
+    }
+
+    /// <summary>
     /// The active objects under a path, one a line, with their positions and what they show.
     /// </summary>
     public static string Show(string path)
@@ -137,6 +157,13 @@ public static class Commands
         if (image != null && image.sprite != null && image.enabled) sb.Append("  sprite=").Append(image.sprite.name);
         SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
         if (sr != null && sr.sprite != null && sr.enabled) sb.Append("  sprite=").Append(sr.sprite.name);
+        Renderer renderer = go.GetComponent<Renderer>();
+        if (renderer != null)
+        {
+            // What is seen: the sprite's colour times its material's.
+            float alpha = (sr != null ? sr.color.a : 1f) * (renderer.sharedMaterial != null ? renderer.sharedMaterial.color.a : 1f);
+            if (alpha < 1f) sb.Append(string.Format(CultureInfo.InvariantCulture, "  alpha={0:0.##}", alpha));
+        }
         SkeletonAnimation ske = go.GetComponent<SkeletonAnimation>();
         if (ske != null && !string.IsNullOrEmpty(ske.AnimationName)) sb.Append("  anim=").Append(ske.AnimationName);
         SkeletonGraphic graphic = go.GetComponent<SkeletonGraphic>();

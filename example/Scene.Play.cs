@@ -25,7 +25,8 @@ public static partial class Scene
 
     /// <summary>
     /// The world root stays on across tabs, as the level is built while the GamePlay tab is still
-    /// hidden; the player is on from the start, so that its Awake has run before a level uses it.
+    /// hidden; the player is on from the start, so that its Awake has run before a level uses it, and
+    /// so is the chase levels' pursuer, whose Start records the place it goes back to.
     /// </summary>
     static GameObject GamePlay(GameObject camera)
     {
@@ -52,7 +53,6 @@ public static partial class Scene
         duoi.transform.localPosition = new Vector3(-3, 0, 0);
         Rigid(duoi, true);
         map.duoi = duoi.AddComponent<ChasedCs>();
-        duoi.SetActive(false);
 
         GameObject player = Player(map.duoi);
         map.player = player;

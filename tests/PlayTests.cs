@@ -96,10 +96,13 @@ public class PlayTests
             game.Do("wait 0.5");
             Assert.True(GamePlayManager.Instance.IsOnWall);
             Assert.True(hidden.color.a < 0.35f);
+            Assert.Contains("alpha=", game.Do("show Map/hiden"));
             player.transform.position = new Vector3(47f, -5.9f);
             game.Do("wait 0.5");
             Assert.False(GamePlayManager.Instance.IsOnWall);
             Assert.True(hidden.color.a > 0.9f);
+            game.Do("wait 0.5");
+            Assert.DoesNotContain("alpha=", game.Do("show Map/hiden"));
         }
     }
 
@@ -112,6 +115,7 @@ public class PlayTests
             Assert.True(game.Active("Map/Duoi"));
             Assert.True(GameRunPlay.Player.autoRun);
             float x = ChasedCs.Ins.transform.position.x;
+            Assert.Equal(-3f, x, 2);
             Vector3 stuck = GameRunPlay.Player.transform.position;
             for (int i = 0; i < 60; i++)
             {

@@ -125,7 +125,7 @@ public class ResultTests
             Assert.Equal(x, GameRunPlay.Player.transform.position.x, 3);
             Assert.True(loops >= 2);
 
-            game.Find("GamePlay/HUD/PanelPause/SliderMusic").GetComponent<Slider>().value = 0.3f;
+            game.Do("slide GamePlay/HUD/PanelPause/SliderMusic 0.3");
             Assert.Equal(0.3f, ManagerSound.Instance.Backgound.volume, 3);
             Assert.Equal(0.3f, PlayerPrefs.GetFloat("music"), 3);
             game.Do("click GamePlay/HUD/PanelPause/BtnCancel", "wait 0.2");

@@ -32,8 +32,7 @@ public class ShopTests
         {
             game.Do("click MapLv/UI/BtnSetting", "wait 0.6");
             Assert.True(game.Active("MapLv/PanelSetting"));
-            game.Find("MapLv/PanelSetting/SliderMusic").GetComponent<Slider>().value = 0.3f;
-            game.Find("MapLv/PanelSetting/SliderSound").GetComponent<Slider>().value = 0.6f;
+            game.Do("slide MapLv/PanelSetting/SliderMusic 0.3", "slide MapLv/PanelSetting/SliderSound 0.6");
             Assert.Equal(0.3f, ManagerSound.Instance.Backgound.volume, 3);
             game.Do("click MapLv/PanelSetting/BtnBack", "wait 0.2");
             Assert.False(game.Active("MapLv/PanelSetting"));
@@ -44,6 +43,7 @@ public class ShopTests
             game.ToMapScreen();
             game.Do("click MapLv/UI/BtnSetting", "wait 0.6");
             Assert.Equal(0.3f, game.Find("MapLv/PanelSetting/SliderMusic").GetComponent<Slider>().value, 3);
+            Assert.Equal(0.6f, game.Find("MapLv/PanelSetting/SliderSound").GetComponent<Slider>().value, 3);
         }
     }
 
