@@ -32,6 +32,7 @@ public class GoogleAds : MonoBehaviour
 	void Awake()
 	{
 		Instance = this;
+		rewardBasedVideo = RewardBasedVideoAd.Instance;
 	}
 
 	public void Load(bool isVideoAds = false)
@@ -66,7 +67,8 @@ public class GoogleAds : MonoBehaviour
 
 	public void RequestBanner()
 	{
-        // Each call creates a new BannerView with the current adSize and attaches its handlers.
+        // Each call creates a new BannerView with the configured adSize and attaches its handlers.
+        GetSize();
         bannerView = new BannerView(ManagerAds.Instance.AdsInfor.AdmobBannerId, adSize, ManagerAds.Instance.BannerPosition);
 		bannerView.OnAdLeavingApplication += BannerLeavingApplication;
 		bannerView.OnAdFailedToLoad += BannerFailedToLoad;

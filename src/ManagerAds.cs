@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net.NetworkInformation;
 using System.Xml;
@@ -111,13 +112,14 @@ public class ManagerAds : AdsBase
     public IEnumerator LoadData()
     {
         yield return null;
-        // The timestamp is written with DateTime.ToString and read with Convert.ToDateTime. Both
-        // use the current culture.
+        // The timestamp is written in the round-trip form, whatever the culture. One that earlier
+        // versions wrote in the device's culture is read in the current culture, and one that
+        // neither reads counts as expired.
         string detaTimeAffer = PlayerPrefs.GetString("DateTimeAffer");
         if (detaTimeAffer == string.Empty)
         {
             Debug.Log("first init data");
-            PlayerPrefs.SetString("DateTimeAffer", DateTime.Now.ToString());
+            PlayerPrefs.SetString("DateTimeAffer", DateTime.Now.ToString("o", CultureInfo.InvariantCulture));
             IsNetworkAvaible = NetworkInterface.GetIsNetworkAvailable();
             
             // On a first launch with no network, the bundled ApiData resource is parsed only if
@@ -140,14 +142,18 @@ public class ManagerAds : AdsBase
         }
         else
         {
-            DateTime ngayHienValmetor = Convert.ToDateTime(detaTimeAffer);
+            DateTime ngayHienValmetor;
+            if (!DateTime.TryParseExact(detaTimeAffer, "o", CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out ngayHienValmetor))
+            {
+                DateTime.TryParse(detaTimeAffer, out ngayHienValmetor);
+            }
             DateTime dateTimeNow = DateTime.Now;
             // Counts whole elapsed days only. For example, 47 hours gives Days = 1 and keeps the
             // cached data, while 48 hours gives 2 and refetches.
             if ((dateTimeNow - ngayHienValmetor).Days > 1)
             {
                 Debug.Log("update API data");
-                PlayerPrefs.SetString("DateTimeAffer", dateTimeNow.ToString());
+                PlayerPrefs.SetString("DateTimeAffer", dateTimeNow.ToString("o", CultureInfo.InvariantCulture));
                 IsNetworkAvaible = NetworkInterface.GetIsNetworkAvailable();
                 if (IsNetworkAvaible)
                 {
@@ -191,7 +197,16 @@ public class ManagerAds : AdsBase
         if (server.error == null)
         {
             print("API load thanh cong!");
-            LoadXml(server.text);
+            try
+            {
+                LoadXml(server.text);
+            }
+            catch (XmlException)
+            {
+                // A body that is not XML is treated as a request error.
+                print("API load failed!");
+                LoadXml(FileController.ReadFromResource(ApiDataKey));
+            }
         }
         else
         {
@@ -200,6 +215,7 @@ public class ManagerAds : AdsBase
             print("API load failed!");
             LoadXml(FileController.ReadFromResource(ApiDataKey));
         }
+        server.Dispose();
         
         Init();
     }
@@ -459,7 +475,11 @@ public class ManagerAds : AdsBase
     {
         WWW image = new WWW(link);
         yield return image;
-        FileController.SaveImageToResources(moreName, image.texture);
+        if (image.error == null)
+        {
+            FileController.SaveImageToResources(moreName, image.texture);
+        }
+        image.Dispose();
     }
     #endregion
 

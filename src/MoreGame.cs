@@ -49,6 +49,7 @@ public class MoreGame : MonoBehaviour
             Textures[index] = FileController.ReadImageFromReources(moreName);
             FileController.SaveImageToResources(moreName, Textures[index]);
         }
+        image.Dispose();
     }
 
     public static void ShowMoreGame()
@@ -66,10 +67,10 @@ public class MoreGame : MonoBehaviour
         else
         {
             // The first slot always takes entry 0, since index starts at 0 and that entry is free.
-            // The second retries random indices until one is untaken, which needs at least two
-            // entries or the loop never ends.
+            // The second retries random indices until one is untaken, so it is filled only when
+            // there are at least two entries.
             int[] checkIndex = new int[ManagerAds.Instance.Mores.Count];
-            for (int i = 0; i < 2; i++)
+            for (int i = 0; i < 2 && i < checkIndex.Length; i++)
             {
                 int index = 0;
                 while (checkIndex[index] != 0)

@@ -131,6 +131,10 @@ namespace GoogleMobileAds.Api
         string adUnitId;
         bool loaded;
 
+        RewardBasedVideoAd() { }
+        /// <summary>The one rewarded video object, as the plug-in's own singleton.</summary>
+        public static RewardBasedVideoAd Instance { get; } = new RewardBasedVideoAd();
+
         public bool IsLoaded() => loaded;
         public void LoadAd(AdRequest request, string adUnitId)
         {

@@ -1686,7 +1686,7 @@ namespace UnityEngine
 
     // ------------------------------------------------------------------ web and scenes
     /// <summary>Downloads with HttpClient (http, https and file addresses); a coroutine that yields it waits for the end.</summary>
-    public sealed class WWW : CustomYieldInstruction
+    public sealed class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly Task task;
@@ -1728,6 +1728,8 @@ namespace UnityEngine
                 return t;
             }
         }
+        /// <summary>Releases the downloaded data, as the engine's Dispose frees the request.</summary>
+        public void Dispose() { data = null; }
     }
 
     public class AsyncOperation : YieldInstruction

@@ -1,5 +1,8 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using GoogleMobileAds.Api;
 using UnityEngine;
 using Xunit;
@@ -89,6 +92,79 @@ public class AdsTests
             Assert.NotEqual(items[0].Infor.GameName, items[1].Infor.GameName);
             game.Do("click ManagerAds/MoreGame(Clone)/Game1");
             Assert.Contains("OpenURL: " + items[0].Infor.GameLink, game.Log);
+        }
+    }
+
+    [Fact]
+    public void AConfigReplyThatIsNotXmlFallsBackToTheBundledConfig()
+    {
+        using (var server = new ConfigServer(xml => "Service unavailable"))
+        using (var game = new GameRun(configUrl: server.ConfigUrl))
+        {
+            game.Do("wait 0.5");
+            Assert.Contains("API load failed!", game.Log);
+            Assert.Contains("UA-00000000-1", File.ReadAllText(Path.Combine(game.Data, "AppInfor.xml")));
+            Assert.NotNull(GoogleAds.Instance);
+            game.Start(server.ConfigUrl);
+            game.Do("wait 0.5");
+            Assert.Contains("Load data from device", game.Log);
+            Assert.Equal("UA-00000000-1", ManagerAds.Instance.AppInfor.Analytics);
+            Assert.Empty(game.Errors);
+        }
+    }
+
+    [Fact]
+    public void TheConfigDateIsReadAfterTheRegionChangesAndAsEarlierVersionsWroteIt()
+    {
+        // A region whose dates name the months in another language, as a device's own would.
+        var region = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        region.DateTimeFormat.MonthNames = region.DateTimeFormat.MonthGenitiveNames = new[] { "tammikuu", "helmikuu",
+            "maaliskuu", "huhtikuu", "toukokuu", "kesakuu", "heinakuu", "elokuu", "syyskuu", "lokakuu", "marraskuu", "joulukuu", "" };
+        region.DateTimeFormat.ShortDatePattern = "d MMMM yyyy";
+        CultureInfo before = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = region;
+            using (var game = new GameRun())
+            {
+                game.Do("wait 0.5");
+                CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+                game.Start();
+                game.Do("wait 0.5");
+                Assert.Contains("Load data from device", game.Log);
+
+                // Stamps in the device's culture, as earlier versions stored them: read in the same
+                // culture, and counted as expired after the region changed.
+                PlayerPrefs.SetString("DateTimeAffer", System.DateTime.Now.AddHours(-1).ToString());
+                game.Log.Clear();
+                game.Start();
+                game.Do("wait 0.5");
+                Assert.Contains("Load data from device", game.Log);
+                PlayerPrefs.SetString("DateTimeAffer", System.DateTime.Now.AddHours(-1).ToString(region));
+                game.Log.Clear();
+                game.Start();
+                game.Do("wait 0.5");
+                Assert.Contains("update API data", game.Log);
+                Assert.Empty(game.Errors);
+            }
+        }
+        finally { CultureInfo.CurrentCulture = before; }
+    }
+
+    [Fact]
+    public void AMoreGamesListWithOneUsableGameShowsItInOneSlot()
+    {
+        using (var server = new ConfigServer(xml => Regex.Replace(xml, "<images>[^<]*cavejumper[^<]*</images>", "")))
+        using (var game = new GameRun(configUrl: server.ConfigUrl))
+        {
+            game.ToMapScreen();
+            Assert.Single(ManagerAds.Instance.Mores);
+            Assert.True(Task.Run(() => game.Do("click MapLv/BtnMoreGames", "wait 0.5")).Wait(System.TimeSpan.FromSeconds(20)));
+            var items = Object.FindObjectOfType<MoreGame>().Moregames;
+            Assert.True(items[0].enabled);
+            Assert.False(items[1].enabled);
+            Assert.Equal("Space Runner", items[0].Infor.GameName);
+            Assert.Empty(game.Errors);
         }
     }
 }
