@@ -106,11 +106,11 @@ public class FacebookController : MonoBehaviour {
                 });
             }
         } else {
-            // The retry after init uses default arguments, so callBack is not passed on.
+            // The retry after init passes callBack on.
             if (canCallBack) {
                 InitFacebook(() => {
                     if (FB.IsInitialized) {
-                        LoginFacebook();
+                        LoginFacebook(canCallBack, callBack);
                     }
                 });
             } else {

@@ -140,6 +140,20 @@ public class ShopTests
     }
 
     [Fact]
+    public void TheLoginPopupClosesAfterALoginThatWaitedForTheSdk()
+    {
+        using (var game = AtMapScreen(1000))
+        {
+            Buy(game, "Weapons/Weapon1");
+            // As on a device whose SDK is still starting when the button is pressed.
+            typeof(FB).GetProperty(nameof(FB.IsInitialized)).SetValue(null, false);
+            game.Do("click MapLv/GameBackup/FacebookLoginPopup/BtnLogin", "wait 0.3");
+            Assert.True(FB.IsLoggedIn);
+            Assert.False(game.Active("MapLv/GameBackup/FacebookLoginPopup"));
+        }
+    }
+
+    [Fact]
     public void ADoneQuestPaysItsRewardOnceAndStaysClaimed()
     {
         using (var game = AtMapScreen(0))
