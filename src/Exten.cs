@@ -7,10 +7,10 @@ public static class Exten
         PlayerPrefs.SetInt( key,value ? 1 : 0 );
     }
     /// <summary>
-    /// True only when the stored int is exactly 1. A missing key reads as 0, so false.
+    /// True only when the stored int is exactly 1. A missing key reads as the given default.
     /// </summary>
     public static bool GetBool( this PlayerPrefs p, string key, bool value = false )
     {
-        return PlayerPrefs.GetInt( key ) == 1;
+        return PlayerPrefs.GetInt( key, value ? 1 : 0 ) == 1;
     }
 }

@@ -27,11 +27,12 @@ public class FileController
         }
 
         XmlSerializer xml = new XmlSerializer(typeof(T));
-        Stream str = new FileStream(GetPath(fileName), FileMode.Open);
+        using (Stream str = new FileStream(GetPath(fileName), FileMode.Open))
         // DTDs are rejected and no resolver is set, so no external entity or DTD is loaded.
-        T t = (T)xml.Deserialize(XmlReader.Create(str, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }));
-        str.Close();
-        return t;
+        using (XmlReader reader = XmlReader.Create(str, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }))
+        {
+            return (T)xml.Deserialize(reader);
+        }
     }
 
     public static string GetPath(string fileName)

@@ -666,14 +666,14 @@ public class GamePlayManager : MapBase
 				// is absent.
 				if(item.GetProperty<string>("Delay")!=null)
 				{
-					delayCD = float.Parse(item.GetProperty<string>("Delay"));
+					delayCD = float.Parse(item.GetProperty<string>("Delay"), System.Globalization.CultureInfo.InvariantCulture);
 				}
 				break;
 			case 7:
 				type = TypeObjects.MayDapDoc;
 				if(item.GetProperty<string>("Delay")!=null)
 				{
-					delayCD = float.Parse(item.GetProperty<string>("Delay"));
+					delayCD = float.Parse(item.GetProperty<string>("Delay"), System.Globalization.CultureInfo.InvariantCulture);
 				}
 				break;
 			default:
@@ -1061,26 +1061,26 @@ public class GamePlayManager : MapBase
 	{
 		if (_objectsPrefab.ContainsKey(type))
 			return Instantiate(_objectsPrefab[type]);
-		GameObject newObj = Instantiate(Resources.Load<SKObject>("Prefabs/Objects/" + type)).gameObject;
+		GameObject newObj = Resources.Load<SKObject>("Prefabs/Objects/" + type).gameObject;
 		_objectsPrefab.Add(type, newObj);
-		return newObj;
+		return Instantiate(newObj);
 	}
 
 	private GameObject GetEnemy(string type)
 	{
 		if (_enemiesPrefab.ContainsKey(type))
 			return Instantiate(_enemiesPrefab[type]);
-		GameObject newObj = Instantiate(Resources.Load<SKEnemy>("Prefabs/Enemy/" + type)).gameObject;
+		GameObject newObj = Resources.Load<SKEnemy>("Prefabs/Enemy/" + type).gameObject;
 		_enemiesPrefab.Add(type, newObj);
-		return newObj;
+		return Instantiate(newObj);
 	}
 	private GameObject GetItem(string type)
 	{
 		if (_itemsPrefab.ContainsKey(type))
 			return Instantiate(_itemsPrefab[type]);
-		GameObject newObj = Instantiate(Resources.Load<SKItemPlayer>("Prefabs/ItemPlayer/" + type)).gameObject;
+		GameObject newObj = Resources.Load<SKItemPlayer>("Prefabs/ItemPlayer/" + type).gameObject;
 		_itemsPrefab.Add(type, newObj);
-		return newObj;
+		return Instantiate(newObj);
 	}
 
 	private void NewInitItemPlayer(TileLayer layer)

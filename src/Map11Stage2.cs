@@ -46,7 +46,8 @@ public class Map11Stage2 : MonoBehaviour
         StartCoroutine(LoadBadbat4());
         StartCoroutine(CheckWin());
         // Created hidden, so InitWeapon's first wait passes at once and the first pickup appears
-        // after 3 seconds.
+        // after 3 seconds. The pickup of an earlier Init is destroyed, so a restart leaves only one.
+        Destroy(goWeapon);
         goWeapon = Instantiate(Resources.Load<GameObject>("Prefabs/ItemPlayer/WeaponItemDown"));
         goWeapon.gameObject.SetActive(false);
         goWeapon.transform.SetParent(GamePlayManager.Instance.trnItem);

@@ -245,6 +245,7 @@ public class MapLevelManager : MonoBehaviour {
                 return;
             }
             GamePlayManager.Instance.Init();
+            return;
         }
         GamePlayManager.Instance.Init();
     }

@@ -39,10 +39,10 @@ public class ReadWriteFile
 
             BinaryFormatter bf = new BinaryFormatter();
 
-            FileStream fileStream = File.Open(Application.persistentDataPath + "/" + fileName + defaultExtention, FileMode.Open);
-
-            data = (T)bf.Deserialize(fileStream);
-            fileStream.Close();
+            using (FileStream fileStream = File.Open(Application.persistentDataPath + "/" + fileName + defaultExtention, FileMode.Open))
+            {
+                data = (T)bf.Deserialize(fileStream);
+            }
 
             return data;
         }

@@ -49,7 +49,7 @@ public class Intro : MonoBehaviour
 
     IEnumerator NextIntro()
     {
-        while (id < spriteIntro.Length)
+        while (id <= spriteIntro.Length)
         {
             yield return new WaitUntil(() =>
             {

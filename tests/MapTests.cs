@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -86,6 +88,73 @@ public class MapTests
             GamePlayManager.Instance.Init();
             Assert.Equal(tiles, GamePlayManager.Instance.trnMap.GetComponentsInChildren<TileBase>().Length);
             Assert.Equal(tiles, GamePlayManager.Instance.trnMap.GetComponentsInChildren<TileBase>(true).Length);
+        }
+    }
+
+    [Fact]
+    public void ALevelWithMoreSpidersThanBeforeGivesEachOneItsOwnWeb()
+    {
+        using (var game = new GameRun())
+        {
+            game.ToMapScreen();
+            game.PlayLevel(0, 8);
+            game.Do("wait 2");
+            // Level 3-1 as 1-9 with a second spider on a web path, which is a new copy.
+            string tmx = Resources.Load<TextAsset>("level1-9").text.Replace("</map>", @"<objectgroup name='collEnemy'>
+  <object id='5' x='400' y='80'><properties><property name='CollE' value='1'/></properties><polygon points='0,0 0,192'/></object>
+ </objectgroup></map>");
+            Resources.Register("level3-1", new TextAsset(tmx));
+            MapLevelManager.Instance.CurMap = 2;
+            MapLevelManager.Instance.CurLevel = 0;
+            GamePlayManager.Instance.Init();
+            game.Do("wait 2");
+            var webs = GamePlayManager.Instance.trnMonster.GetComponentsInChildren<Spidey>().Where(s => s.points.Length == 2).Select(s => s.trnWeb).ToList();
+            Assert.Equal(2, webs.Distinct().Count());
+            Assert.All(webs, w => Assert.True(w.gameObject.activeInHierarchy));
+            Assert.Empty(game.Errors);
+        }
+    }
+
+    [Fact]
+    public void AStompersDelayReadsTheSameWithACommaDecimalCulture()
+    {
+        using (var game = new GameRun())
+        {
+            game.ToMapScreen();
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                game.PlayLevel(1, 7);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+            // Level 2-8's stomper waits its Delay of 0.5 s, then holds 2.4 s before it drops 2.8 over 0.7 s.
+            Transform stomper = GamePlayManager.Instance.trnCollObjects.GetComponentInChildren<MayDapDoc>().transform;
+            float top = stomper.position.y;
+            game.Do("wait 3.3");
+            Assert.True(stomper.position.y < top - 1f, stomper.position.y + " from " + top);
+            Assert.Empty(game.Errors);
+        }
+    }
+
+    [Fact]
+    public void ACorruptAdsConfigOrSaveIsClosedAfterTheFailedRead()
+    {
+        string data = Path.Combine(Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(data);
+        File.WriteAllText(Path.Combine(data, "AppInfor.xml"), "<AppInfor>");
+        File.WriteAllText(Path.Combine(data, "MapLevel.sk"), "not a save");
+        // The ads config saved an hour ago is read from the device at start, the map save on the map screen.
+        using (var game = new GameRun(data, setup: () => PlayerPrefs.SetString("DateTimeAffer", System.DateTime.Now.AddHours(-1).ToString("o"))))
+        {
+            Assert.Single(game.Errors);
+            using (File.Open(Path.Combine(data, "AppInfor.xml"), FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
+            game.Do("wait 2", "tap");
+            Assert.Equal(2, game.Errors.Count);
+            using (File.Open(Path.Combine(data, "MapLevel.sk"), FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
         }
     }
 }

@@ -38,6 +38,28 @@ public class ResultTests
     }
 
     [Fact]
+    public void NextAfterAMapsBossLevelBuildsTheNextMapsFirstLevelOnce()
+    {
+        using (var game = new GameRun())
+        {
+            game.ToMapScreen();
+            game.PlayLevel(0, 12);
+            // As Boss1's defeat does.
+            SKGamePlayUI.Ins.SetComplete();
+            game.Do("wait 3");
+            int before = GamePlayManager.countEnemy;
+            game.Do("click GamePlay/HUD/PanelComplete/Box/BtnNext", "wait 0.5");
+            Assert.Equal(1, MapLevelManager.Instance.CurMap);
+            Assert.Equal(0, GamePlayManager.level);
+            int built = GamePlayManager.countEnemy - before;
+            // Each build of level 2-1 counts its enemies once.
+            GamePlayManager.Instance.Init();
+            Assert.Equal(GamePlayManager.countEnemy - before - built, built);
+            Assert.Empty(game.Errors);
+        }
+    }
+
+    [Fact]
     public void AfterACheckpointAFallOffersARevivalForCoinsOrAVideo()
     {
         using (var game = new GameRun())

@@ -59,6 +59,19 @@ public class StartTests
     }
 
     [Fact]
+    public void TheIntroStoryWatchedToItsEndClosesByItselfAndIsSaved()
+    {
+        using (var game = new GameRun())
+        {
+            game.Do("wait 2", "tap", "wait 0.5");
+            Assert.True(game.Active("MapLv/Intro"));
+            game.Do("wait 20");
+            Assert.False(game.Active("MapLv/Intro"));
+            Assert.True(ObscuredPrefs.GetBool("intro"));
+        }
+    }
+
+    [Fact]
     public void NextAndPrevShowTheMapsThatAreOpen()
     {
         using (var game = new GameRun())
