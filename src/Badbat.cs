@@ -131,6 +131,7 @@ public class Badbat : MonoBehaviour
 
     void Update()
     {
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.S))
         {
             SetInit();
@@ -140,6 +141,7 @@ public class Badbat : MonoBehaviour
         {
             Die();
         }
+#endif
     }
 
     private void OnDisable()

@@ -10,10 +10,12 @@ public class Bandap : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.S))
         {
             BandapMove();
         }
+#endif
     }
 
     public void BandapMove()

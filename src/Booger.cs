@@ -32,7 +32,7 @@ public class Booger : MonoBehaviour
 
     private void Awake()
     {
-        idLayerMask = LayerMask.GetMask("Default", "Rock");
+        idLayerMask = LayerMask.GetMask("Default", "Ground", "Rock");
         cls = GetComponent<SKEnemy>();
         cls.skAni.loop = true;
         cls.skAni.AnimationName = "di chuyen";
@@ -95,9 +95,9 @@ public class Booger : MonoBehaviour
     {
         yield return new WaitForSeconds(.5f);
         Rigidbody2D body = GetComponent<Rigidbody2D>();
-        // A zero-length raycast with no layer mask only asks whether any collider covers the point
-        // .64 above the centre.
-        RaycastHit2D rayhit = Physics2D.Raycast(transform.position + Vector3.up * .64f, Vector2.zero, 0);
+        // A zero-length raycast only asks whether a collider on idLayerMask covers the point .64
+        // above the centre.
+        RaycastHit2D rayhit = Physics2D.Raycast(transform.position + Vector3.up * .64f, Vector2.zero, 0, idLayerMask);
         if (rayhit) // bam tren tran
         {
             // Clinging to a ceiling: both axes are mirrored and gravity is reversed so the dynamic
@@ -111,7 +111,7 @@ public class Booger : MonoBehaviour
             yield break;
         }
 
-        rayhit = Physics2D.Raycast(transform.position + Vector3.down * .64f, Vector2.zero, 0);
+        rayhit = Physics2D.Raycast(transform.position + Vector3.down * .64f, Vector2.zero, 0, idLayerMask);
         // With nothing found above or below, the body stays kinematic and isInit stays false until
         // some collision arrives.
         if (!rayhit) yield break;
@@ -302,7 +302,7 @@ public class Booger : MonoBehaviour
                 angle = 0;
                 deltaMove = Vector3.right;
             }
-            arrow = ArrowMove.Up;
+            arrow = deltaMove.x != 0 ? (deltaMove.x < 0 ? ArrowMove.Left : ArrowMove.Right) : (deltaMove.y > 0 ? ArrowMove.Up : ArrowMove.Down);
             transform.localRotation = Quaternion.Euler(0, 0, angle);
             // Nudges .24 units along offset so the checks land on the new surface, e.g. offset
             // (1,-1) moves (.24,-.24).
@@ -367,7 +367,7 @@ public class Booger : MonoBehaviour
                 angle = 0;
                 deltaMove = Vector3.left;
             }
-            arrow = ArrowMove.Down;
+            arrow = deltaMove.x != 0 ? (deltaMove.x < 0 ? ArrowMove.Left : ArrowMove.Right) : (deltaMove.y > 0 ? ArrowMove.Up : ArrowMove.Down);
             transform.localRotation = Quaternion.Euler(0, 0, angle);
             transform.position += offset * .24f;
             transform.localScale = new Vector3(flipX, flipY, 1);

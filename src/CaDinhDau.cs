@@ -160,7 +160,7 @@ public class CaDinhDau : MonoBehaviour
         }
         else
         {
-            StartCoroutine(Move());
+            if (!isFind) StartCoroutine(Move());
             isFind = true;
             if (Vector3.Distance(transform.position, trnPlayer.position) <= 1 && cls.skAni.AnimationName == "boi")
             {
@@ -169,7 +169,7 @@ public class CaDinhDau : MonoBehaviour
             // Closes on the player at 2 units per second. arrow is 1 when the player is to the
             // left, and scale 1 faces left.
             transform.position = Vector3.MoveTowards(transform.position, trnPlayer.position, Time.deltaTime * 2);
-            transform.rotation = Quaternion.FromToRotation(transform.position, trnPlayer.position);
+            transform.rotation = Quaternion.FromToRotation(transform.position.x > trnPlayer.position.x ? Vector3.left : Vector3.right, trnPlayer.position - transform.position);
             arrow = transform.position.x > trnPlayer.position.x ? 1 : -1;
             transform.localScale = new Vector3(arrow, 1, 1);
         }

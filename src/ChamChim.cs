@@ -70,6 +70,7 @@ public partial class ChamChim : MonoBehaviour
     IEnumerator CheckDow()
     {
         if (isInitMove) yield break;
+        isInitMove = true;
         // Steps .2 units per second along the sign of force until below rangeY - 3. Mathf.Sign(0)
         // is 1, so zero force still steps down. It then snaps to allDelta below the spawn height.
         while (transform.position.y >= rangeY - 3)

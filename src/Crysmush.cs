@@ -143,8 +143,9 @@ public class Crysmush : MonoBehaviour
     }
     private void FixedUpdate()
     {
-        // Keyboard S and D reset and kill it directly; GetKeyDown inside FixedUpdate can miss
-        // presses on frames without a physics step.
+        // In the editor, keyboard S and D reset and kill it directly; GetKeyDown inside
+        // FixedUpdate can miss presses on frames without a physics step.
+#if UNITY_EDITOR
         if(Input.GetKeyDown(KeyCode.S))
         {
             SetInit();
@@ -153,6 +154,7 @@ public class Crysmush : MonoBehaviour
         {
             Die();
         }
+#endif
         if (die != 0)
             return;
         if (!trnTarget1.vacham || trnTarget2.vacham)

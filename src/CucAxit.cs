@@ -80,8 +80,7 @@ public class CucAxit : MonoBehaviour
                 {
                     // spawn item to pool
                     trn.position = transform.position + new Vector3(0, 0.5f);
-                    // This resets the blob's own rotation, not the pooled item's.
-                    transform.rotation = Quaternion.identity;
+                    trn.rotation = Quaternion.identity;
                 }
                 else
                 {
@@ -116,7 +115,7 @@ public class CucAxit : MonoBehaviour
         {
             // spawn item to pool
             trn.position = transform.position;
-            transform.rotation = Quaternion.identity;
+            trn.rotation = Quaternion.identity;
         }
         else
         {

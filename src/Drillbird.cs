@@ -79,6 +79,7 @@ public class Drillbird : MonoBehaviour
     {
         ManagerSound.Instance.PlaySound(ManagerSound.Instance.Enedie);
         tween.Kill();
+        StopAllCoroutines();
         gameObject.layer = LayerMask.NameToLayer("EnemyDie");
 
         SKGameManager.TotalEnemy(1);

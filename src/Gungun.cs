@@ -122,10 +122,12 @@ public class Gungun : MonoBehaviour
 
     void Update()
     {
+#if UNITY_EDITOR
         if(Input.GetKeyDown(KeyCode.D))
         {
             Attack();
         }
+#endif
         // Range is checked every frame, which also gates the timed Attack.
         isAttack = Vector3.Distance(trnPlayer.position, transform.position) <= 5 * 1.2f;
 

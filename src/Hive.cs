@@ -82,12 +82,18 @@ public class Hive : MonoBehaviour
         // Short delay so the release lines up with the "tha linh" animation before the target is
         // sampled.
         yield return new WaitForSeconds(0.2f);
+        if (isDie)
+        {
+            yield break;
+        }
         Vector3 target = PlayerController_Mobile.Ins.transform.position;
         string strNameBullet = "Minion";
-        // Only fires when the player is below the spawn point; otherwise the coroutine ends and
-        // the looping "nghi" animation is not restored here.
+        // Only fires when the player is below the spawn point; otherwise the looping "nghi"
+        // animation is restored and the coroutine ends.
         if (target.y >= trnBullet.position.y)
         {
+            cls.skAni.loop = true;
+            cls.skAni.AnimationName = "nghi";
             yield break;
         }
         // Probes 1 to 6 units below the spawn point; if ground there lies above the player, the

@@ -41,7 +41,7 @@ public class Minion : MonoBehaviour
         cls.skAni.AnimationName = "bay";
         // First tween moves vertically to 1 unit above the target over 1 s; the horizontal flight
         // starts only after it finishes.
-        transform.DOMoveY(target.y + 1, 1).OnComplete(() =>
+        tween = transform.DOMoveY(target.y + 1, 1).OnComplete(() =>
         {
             Init(target);
         });
@@ -66,8 +66,8 @@ public class Minion : MonoBehaviour
     void Die()
     {
         ManagerSound.Instance.PlaySound(transform.position,ManagerSound.Instance.Enedie, 1f);
-        // Stops the flight tween so the dying sprite stays in place; tween is null if death
-        // happens before Init has run.
+        // Stops the rise or flight tween so the dying sprite stays in place; tween is null if
+        // death happens before SetValue has run.
         tween.Kill(false);
         gameObject.layer = LayerMask.NameToLayer("EnemyDie");
         cls.skAni.loop = false;
@@ -94,9 +94,11 @@ public class Minion : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+#if UNITY_EDITOR
         if(Input.GetKeyDown(KeyCode.D))
         {
             Die();
         }
+#endif
     }
 }

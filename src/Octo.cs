@@ -194,10 +194,12 @@ public class Octo : MonoBehaviour
     }
     void Update()
     {
+#if UNITY_EDITOR
         if(Input.GetKeyDown(KeyCode.S))
         {
             SetInit();
         }
+#endif
         if (die != 0 || !isMove)
         {
             return;

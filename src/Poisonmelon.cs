@@ -105,6 +105,7 @@ public class Poisonmelon : MonoBehaviour
 
     void Update()
     {
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.S))
         {
             SetInit();
@@ -113,5 +114,6 @@ public class Poisonmelon : MonoBehaviour
         {
             Die();
         }
+#endif
     }
 }

@@ -174,6 +174,7 @@ public class Rockat : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.S))
         {
             SetInit();
@@ -182,6 +183,7 @@ public class Rockat : MonoBehaviour
         {
             Die();
         }
+#endif
         if (die != 0 || !isMove)
         {
             return;
