@@ -42,7 +42,7 @@ public class GunPlayer : MonoBehaviour
             return;
         // The player is pinned to the muzzle every frame while loaded.
         trnPlayer.position = trnNongSung.position;
-        if (CnInputManager.GetButtonDown("Fire1"))
+        if (CnInputManager.GetButtonDown("Fire1") && !DOTween.IsTweening(gun.transform))
         {
             ShootPlayer();
         }

@@ -42,6 +42,7 @@ public class PlayerController_Mobile : MonoBehaviour
 	public GameObject wp0FireBall;
 	[Range(0f, 50f)] public float fireRate;
 	private float timeToFire = 0f;
+	private Coroutine shootCounter;
 	public bool weapon0Shooting;
 	public bool canShot;
 
@@ -340,8 +341,8 @@ public class PlayerController_Mobile : MonoBehaviour
 		{
 			Shoot();
 			timeToFire = Time.time + 1 / fireRate;
-			StopCoroutine(ShootCounter());
-			StartCoroutine(ShootCounter());
+			if (shootCounter != null) StopCoroutine(shootCounter);
+			shootCounter = StartCoroutine(ShootCounter());
 		}
 
 		if (GetComponent<Rigidbody2D>().velocity.y < -3 && isGrounded == false && touchingWall == false)
@@ -834,7 +835,6 @@ public class PlayerController_Mobile : MonoBehaviour
 		if (transform.rotation != Quaternion.identity)
 		{
 			transform.rotation = Quaternion.identity;
-			transform.rotation = default(Quaternion);
 			isDisableControl = false;
 		}
 	}
@@ -1111,7 +1111,7 @@ public class PlayerController_Mobile : MonoBehaviour
 	void Recuperate()
 	{
 		injUred = false;
-		gameObject.layer = LayerMask.NameToLayer("CheckGround");
+		gameObject.layer = LayerMask.NameToLayer(imMortal ? "PlayerInjured" : "CheckGround");
 	}
 
 	void EndFapfap()

@@ -187,6 +187,10 @@ namespace DG.Tweening
             return count;
         }
 
+        /// <summary>Whether a tween of that target is alive.</summary>
+        public static bool IsTweening(object targetOrId, bool alsoCheckIfIsPlaying = false) =>
+            tweens.Exists(t => !t.killed && ReferenceEquals(t.target, targetOrId));
+
         internal static T Add<T>(T t) where T : Tween
         {
             tweens.Add(t);

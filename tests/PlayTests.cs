@@ -133,4 +133,55 @@ public class PlayTests
             Assert.False(game.Active("Map/Duoi"));
         }
     }
+
+    [Fact]
+    public void TheCannonLaunchesThePlayerOnceWhoLandsUpright()
+    {
+        using (var game = new GameRun())
+        {
+            game.ToMapScreen();
+            game.PlayLevel(1, 3);
+            var player = GameRunPlay.Player;
+            var body = player.GetComponent<Rigidbody2D>();
+            // Past the spring, into the cannon, its barrel turned to the left.
+            player.transform.position = new Vector3(GameRunLevels.Column(14), -5.9f);
+            game.RunTo(GameRunLevels.Column(16));
+            game.Do("wait 0.3", "axis Horizontal -1", "wait 0.3", "axis Horizontal 0");
+            Assert.True(Object.FindObjectOfType<GunPlayer>().isActivate);
+            // A second press within the 0.4 s squash.
+            game.Do("button Fire1", "wait 0.1", "button Fire1");
+            int launches = 0;
+            for (int i = 0; i < 150; i++)
+            {
+                float vy = body.velocity.y;
+                Engine.Step();
+                if (body.velocity.y > 10f && body.velocity.y > vy + 1f) launches++;
+            }
+            Assert.Equal(1, launches);
+            Assert.True(player.isGrounded);
+            Assert.True(player.transform.rotation == Quaternion.identity);
+            Assert.True(game.RunTo(player.transform.position.x + 1f));
+        }
+    }
+
+    [Fact]
+    public void ImmortalityTakenWhileHurtOutlastsTheRecovery()
+    {
+        using (var game = new GameRun())
+        {
+            game.ToMapScreen();
+            game.PlayLevel(1, 8);
+            var player = GameRunPlay.Player;
+            // A boss's hit; level 2-9's immortality lies a few steps ahead.
+            player.BossHit(player.gameObject);
+            Assert.True(game.RunTo(GameRunLevels.Column(9)));
+            Assert.True(player.imMortal);
+            game.Do("wait 2");
+            Assert.False(player.injUred);
+            Assert.Equal(LayerMask.NameToLayer("PlayerInjured"), player.gameObject.layer);
+            game.Do("wait 3");
+            Assert.False(player.imMortal);
+            Assert.Equal(LayerMask.NameToLayer("CheckGround"), player.gameObject.layer);
+        }
+    }
 }
