@@ -29,7 +29,6 @@ public class ItemQuest : MonoBehaviour
     void Start()
     {
         btnDone.onClick.AddListener(OnClickDone);
-        isInit = false;
     }
 
     void OnEnable()
@@ -84,7 +83,7 @@ public class ItemQuest : MonoBehaviour
             per = current * 1.0f / maxValue;
             txtProgress.text = current + "/" + maxValue;
             imgProgress.fillAmount = per;
-            btnDone.interactable = current == maxValue;
+            btnDone.interactable = current >= maxValue;
         }
         else
         {
@@ -274,7 +273,7 @@ public class ItemQuest : MonoBehaviour
                 break;
             case "itemall":
                 ShowText(false, false);
-                yield return new WaitUntil(() => ObscuredPrefs.GetBool("itemall") && ObscuredPrefs.GetInt("itemall") == 1);
+                yield return new WaitUntil(() => ObscuredPrefs.GetBool("itemall"));
                 break;
             default:
                 break;

@@ -68,7 +68,7 @@ public class PanelShop : MonoBehaviour
             return;
         }
         skAni.AnimationName = "atk";
-        goWepon.DOKill();
+        goWepon.transform.DOKill();
         goWepon.transform.position = trnWepon.position;
         goWepon.transform.rotation = Quaternion.identity;
         goWepon.sprite = SKGameManager.Instance.spriteWeapon[weaponSelect.idWeapon];

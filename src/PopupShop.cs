@@ -118,7 +118,7 @@ public class PopupShop : MonoBehaviour {
                     ObscuredPrefs.SetBool("skin" + PanelShop.outfixSelect.idSkin, true);
                     isBuy = true;
                     btnBuy.interactable = false;
-                    btnBuy.GetComponent<Image>().sprite = spriteBuy[0];
+                    btnBuy.GetComponent<Image>().sprite = spriteBuy[isBuy.GetHashCode()];
 
                     btnEquip.gameObject.SetActive(true);
                     isEquip = false;
@@ -143,7 +143,7 @@ public class PopupShop : MonoBehaviour {
                     ObscuredPrefs.SetBool("weapon" + PanelShop.weaponSelect.idWeapon, true);
                     isBuy = true;
                     btnBuy.interactable = false;
-                    btnBuy.GetComponent<Image>().sprite = spriteBuy[0];
+                    btnBuy.GetComponent<Image>().sprite = spriteBuy[isBuy.GetHashCode()];
 
                     btnEquip.gameObject.SetActive(true);
                     isEquip = false;

@@ -1,5 +1,6 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using Facebook.Unity;
+using Spine.Unity;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -181,6 +182,51 @@ public class ShopTests
             Assert.Equal(3, rows.childCount);
             Assert.Equal("Collect 500 coins", rows.GetChild(0).Find("Info").GetComponent<Text>().text);
             Assert.Equal(170, ObscuredPrefs.GetInt("coin"));
+        }
+    }
+
+    [Fact]
+    public void ABoughtItemShowsTheBoughtButtonAndAPreviewAgainRunsItsWholeThrow()
+    {
+        using (var game = AtMapScreen(1000))
+        {
+            Buy(game, "Weapons/Weapon1");
+            Image buy = game.Find("MapLv/PanelShop/PopupShop/Box/BtnBuy").GetComponent<Image>();
+            Assert.Equal("bought", buy.sprite.name);
+            game.Do("click MapLv/PanelShop/BtnOutfits", "click MapLv/PanelShop/Outfits/Outfit1", "wait 0.5");
+            Assert.Equal("buy", buy.sprite.name);
+            game.Do("click MapLv/PanelShop/PopupShop/Box/BtnBuy", "wait 0.5");
+            Assert.True(ObscuredPrefs.GetBool("skin1"));
+            Assert.Equal("bought", buy.sprite.name);
+
+            game.Do("click MapLv/PanelShop/BtnWeapons", "click MapLv/PanelShop/Weapons/Weapon1", "wait 0.5");
+            var player = game.Find("MapLv/PanelShop/BgPlayer/Player").GetComponent<SkeletonAnimation>();
+            // The second throw's 1.6 s run outlasts the first one's, which no longer ends it.
+            game.Do("click MapLv/PanelShop/PopupShop/Box/BtnPreview", "wait 0.3", "click MapLv/PanelShop/PopupShop/Box/BtnPreview", "wait 1.45");
+            Assert.Equal("atk", player.AnimationName);
+            game.Do("wait 0.3");
+            Assert.Equal("di chuyen", player.AnimationName);
+        }
+    }
+
+    [Fact]
+    public void ADoneCoinQuestStaysClaimableWithMoreCoinsAfterALevel()
+    {
+        using (var game = AtMapScreen(0))
+        {
+            game.Do("click MapLv/UI/BtnQuest", "wait 1");
+            ObscuredPrefs.SetInt("coin", 120);
+            game.Do("wait 0.5", "click MapLv/PanelQuest/BtnExit", "wait 0.3");
+            game.PlayLevel(1);
+            game.Do("click GamePlay/HUD/UI/BtnPause", "wait 0.2", "click GamePlay/HUD/PanelPause/BtnMap", "wait 0.5");
+            game.Do("click MapLv/UI/BtnQuest", "wait 1");
+            Transform row = game.Find("MapLv/PanelQuest/Content").transform.GetChild(0);
+            Assert.Equal("Collect 100 coins", row.Find("Info").GetComponent<Text>().text);
+            int coins = ObscuredPrefs.GetInt("coin");
+            Assert.Equal(coins + "/100", row.Find("Bar/Progress").GetComponent<Text>().text);
+            Assert.True(row.Find("BtnClaim").GetComponent<Button>().interactable);
+            game.Do("click MapLv/PanelQuest/Content/Quest(Clone)/BtnClaim", "wait 1");
+            Assert.Equal(coins + 50, ObscuredPrefs.GetInt("coin"));
         }
     }
 }
