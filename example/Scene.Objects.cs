@@ -107,7 +107,7 @@ public static partial class Scene
 
     static GameObject Sign(TypeObjects type)
     {
-        // The trigger stays below the player's head, whose own collider entering would hide the hint again.
+        // The trigger stays below the player's head.
         GameObject go = MapObject(type, "Untagged", "Default", new Vector2(1.92f, 0.64f), true);
         GameObject hint = Part(type + "Hint", go.transform, new Vector3(0, 1.5f));
         go.AddComponent<HuongDan>().spriteRenderHuongDan = hint.GetComponent<SpriteRenderer>();

@@ -23,13 +23,14 @@ public class HuongDan : MonoBehaviour
     }
     private void OnTriggerEnter2D(Collider2D collision)
     {
+        // Only the player's entry shows the sprite; other colliders leave it as it is.
+        if (collision.gameObject != PlayerController_Mobile.Ins.gameObject)
+            return;
         // Killing the running fade first keeps an earlier fade-out from hiding the sprite after
         // this fade-in starts.
         spriteRenderHuongDan.DOKill();
         spriteRenderHuongDan.color = new Color (1, 1, 1, 0);
-        // Any collider restarts the fade, but the sprite shows only when the player is the one
-        // entering.
-        spriteRenderHuongDan.enabled = collision.gameObject == PlayerController_Mobile.Ins.gameObject;
+        spriteRenderHuongDan.enabled = true;
         spriteRenderHuongDan.DOColor(new Color(1, 1, 1, 1), 0.4f);
     }
     private void OnTriggerExit2D(Collider2D collision)

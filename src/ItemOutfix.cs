@@ -13,6 +13,7 @@ public class ItemOutfix : MonoBehaviour
     public int idSkin;
     public string Mota;
     public Text txtName, txtPrice;
+    System.Action onLoadData;
 
 
     void Start()
@@ -38,7 +39,7 @@ public class ItemOutfix : MonoBehaviour
             PopupShop.Instance.Init(info);
         });
 
-        GameBackupController.OnLoadDataComplete += () =>
+        onLoadData = () =>
         {
             bool unlock = ObscuredPrefs.GetBool("skin" + idSkin);
             if (unlock)
@@ -50,5 +51,11 @@ public class ItemOutfix : MonoBehaviour
                 ObscuredPrefs.SetBool("skin" + idSkin, unlock);
             }
         };
+        GameBackupController.OnLoadDataComplete += onLoadData;
+    }
+
+    void OnDestroy()
+    {
+        GameBackupController.OnLoadDataComplete -= onLoadData;
     }
 }

@@ -13,6 +13,7 @@ public class ItemWeapon : MonoBehaviour
     public string Mota;
     public Text txtPrice;
     public Text txtName;
+    System.Action onLoadData;
 
     void Start()
     {
@@ -37,7 +38,7 @@ public class ItemWeapon : MonoBehaviour
             info.Add("TypeItem", "weapon");
             PopupShop.Instance.Init(info);
         });
-        GameBackupController.OnLoadDataComplete += () =>
+        onLoadData = () =>
         {
             bool unlock = ObscuredPrefs.GetBool("weapon" + idWeapon);
             if (unlock)
@@ -49,5 +50,11 @@ public class ItemWeapon : MonoBehaviour
                 ObscuredPrefs.SetBool("weapon" + idWeapon, unlock);
             }
         };
+        GameBackupController.OnLoadDataComplete += onLoadData;
+    }
+
+    void OnDestroy()
+    {
+        GameBackupController.OnLoadDataComplete -= onLoadData;
     }
 }

@@ -53,7 +53,7 @@ public class PanelComplete : MonoBehaviour
         {
             for (int i = 0; i < 3; i++)
             {
-                yield return new WaitForSeconds(0.3f);
+                yield return new WaitForSecondsRealtime(0.3f);
                 trnStar.GetChild(i).gameObject.SetActive(true);
             }
         }
@@ -62,7 +62,7 @@ public class PanelComplete : MonoBehaviour
             // Each star appears 0.3 s after the previous one, so three stars take 0.9 s.
             for (int i = 0; i < PlayerController_Mobile.Ins.sprouts; i++)
             {
-                yield return new WaitForSeconds(0.3f);
+                yield return new WaitForSecondsRealtime(0.3f);
                 trnStar.GetChild(i).gameObject.SetActive(true);
             }
         }

@@ -25,14 +25,15 @@ public class Wepon : MonoBehaviour
     {
         // The saved weapon index picks the sprite, so it must stay within the sprite array.
         GetComponent<SpriteRenderer>().sprite = sprite[ObscuredPrefs.GetInt("weapon")];
+        StartCoroutine(Fly());
     }
 
-    IEnumerator Start()
+    IEnumerator Fly()
     {
         player = FindObjectOfType<PlayerController_Mobile>();
-        if (!player.facingRight)
+        if (player.facingRight != (speed > 0))
         {
-            // Both signs flip so a left-facing throw travels and spins to the left.
+            // Both signs follow the facing, so a left-facing throw travels and spins to the left.
             rotationSpeed = -rotationSpeed;
             speed = -speed;
         }

@@ -570,6 +570,12 @@ namespace UnityEngine
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting => !predicate();
     }
+    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        readonly float until;
+        public WaitForSecondsRealtime(float time) { until = Time.unscaledTime + time; }
+        public override bool keepWaiting => Time.unscaledTime < until;
+    }
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
