@@ -39,6 +39,8 @@ public class BreakBar : MonoBehaviour
     {
         ManagerSound.Instance.PlaySound(ManagerSound.Instance.Brick);
         isShake = false;
+        // Back to the rest position, which the next shake is taken from.
+        transform.position = old;
         // Three pieces at x offsets -0.5, 0 and +0.5.
         GameObject eff1 = Instantiate(EffManager.Ins.breakBar, transform.position + new Vector3(-0.5f, 0), transform.rotation) as GameObject;
         eff1.transform.SetParent(GamePlayManager.Instance.trnDestroy);

@@ -28,6 +28,8 @@ public class BulletToxyc : MonoBehaviour
         spriteRender.sprite = sprites[1];
         coll[0].enabled = false;
         coll[1].enabled = true;
+        // A later contact starts the wait anew; the earlier fade is killed, or it would disable the bullet once reused.
+        tween.Kill();
         tween = spriteRender.DOColor(Color.clear, 1).SetDelay(2).OnComplete(() =>
         {
             gameObject.SetActive(false);

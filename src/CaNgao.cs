@@ -140,6 +140,10 @@ public class CaNgao : MonoBehaviour
         posInit = transform.position;
 
         collider2d.isTrigger = false;
+        // Undoes the death spin (SKEnemy's OnEnable sets it upright): rotation frozen again, at rest.
+        rigid2d.freezeRotation = true;
+        rigid2d.velocity = Vector2.zero;
+        rigid2d.angularVelocity = 0f;
         // Scale x is the negative of flip, so flip -1 gives scale +1.
         transform.localScale = new Vector3(-flip, 1, 1);
 

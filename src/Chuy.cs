@@ -25,7 +25,9 @@ public class Chuy : MonoBehaviour
 
     void Move(bool isInit = false)
     {
-        tween1 = transform.DORotate(new Vector3(0, 0, 360), 1, RotateMode.FastBeyond360).SetEase(Ease.Linear)
+        // One spin for the whole flight: each leg calls Move again, and a spin per leg would pile up.
+        if (isInit)
+            tween1 = transform.DORotate(new Vector3(0, 0, 360), 1, RotateMode.FastBeyond360).SetEase(Ease.Linear)
             .SetLoops(-1, LoopType.Incremental);
         transform.DOMove((points[System.Convert.ToInt32(isUp)]), isUp ? 1 : 0.8f)
             

@@ -86,9 +86,11 @@ public class Handy : MonoBehaviour
         cls.skAni.loop = false;
         cls.skAni.AnimationName = "chet";
 
-        // Staying kinematic keeps the body where it is while it fades.
+        // Staying kinematic, with the movement stopped, keeps the body where it is while it fades.
         rigid2d.isKinematic = true;
         collider2d.isTrigger = false;
+        tween.Kill();
+        CancelInvoke("Move");
 
         StartCoroutine(EffDie());
     }

@@ -22,7 +22,7 @@ public class MayDapDoc : MonoBehaviour
     void Move()
     {
         isMoveDown = !isMoveDown;
-        transform.DOMoveY(isMoveDown ? posInit.y - 2.8f : posInit.y, isMoveDown ? 0.7f : 2f, false)
+        transform.DOLocalMoveY(isMoveDown ? posInit.y - 2.8f : posInit.y, isMoveDown ? 0.7f : 2f, false)
         .SetEase(Ease.Linear)
         .OnComplete(Move)
         .SetDelay(delay + 0.4f);

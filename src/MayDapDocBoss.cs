@@ -26,7 +26,7 @@ public class MayDapDocBoss : MonoBehaviour
     void Move()
     {
         isMoveDown = !isMoveDown;
-        transform.DOMoveY(isMoveDown ? posInit.y + 2.8f : posInit.y, isMoveDown ? 0.7f : 2f).SetEase(Ease.Linear).OnComplete(Move).SetDelay(delay + 2f);
+        transform.DOLocalMoveY(isMoveDown ? posInit.y + 2.8f : posInit.y, isMoveDown ? 0.7f : 2f).SetEase(Ease.Linear).OnComplete(Move).SetDelay(delay + 2f);
         // The start delay affects only the first tween; later ones wait 2s.
         delay = 0;
     }

@@ -50,6 +50,6 @@ public class MayDapNgang : MonoBehaviour
         than.transform.localScale = Vector3.one;
         than.transform.localPosition = posThan;
         dau.transform.localPosition = posDau;
-        than.DOKill();
+        than.transform.DOKill();
     }
 }

@@ -34,10 +34,10 @@ public class Riu : MonoBehaviour
             .SetLoops(-1, LoopType.Yoyo);
 
         var sprite = _line.GetComponent<SpriteRenderer>();
-        // Reset first, because bounds.size includes the current scale. The stretch below is then
-        // computed from the unscaled sprite height.
+        // The stretch is computed from the sprite's own height: the renderer's bounds are in world
+        // space, so the turn above and the current scale would change them.
         _line.transform.localScale = Vector3.one;
-        _line.transform.localScale = new Vector3(1, Leng/sprite.bounds.size.y, 1);
+        _line.transform.localScale = new Vector3(1, Leng/sprite.sprite.bounds.size.y, 1);
 
         _obj.localPosition = new Vector3(0, -Leng);
     }

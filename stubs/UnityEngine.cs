@@ -1628,7 +1628,10 @@ namespace UnityEngine
             {
                 Vector3 s = sprite == null ? Vector3.zero : sprite.bounds.size;
                 Vector3 l = transform.lossyScale;
-                return new Bounds(transform.position, new Vector3(Math.Abs(s.x * l.x), Math.Abs(s.y * l.y), 0));
+                // The world box around the turned sprite, as the engine gives it.
+                float w = Math.Abs(s.x * l.x), h = Math.Abs(s.y * l.y), a = transform.eulerAngles.z * Mathf.Deg2Rad;
+                float cos = Math.Abs((float)Math.Cos(a)), sin = Math.Abs((float)Math.Sin(a));
+                return new Bounds(transform.position, new Vector3(w * cos + h * sin, w * sin + h * cos, 0));
             }
         }
     }
