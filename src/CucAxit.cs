@@ -142,9 +142,11 @@ public class CucAxit : MonoBehaviour
 
     private void OnCollisionEnter2D(Collision2D other)
     {
-        // A hit while not grounded shatters it in mid-air without spawning anything.
-        if (!_isGrounded)
+        // A hit while not grounded shatters it in mid-air without spawning anything; touching the
+        // ground itself is the landing, which Update bursts.
+        if (!_isGrounded && !Physics2D.OverlapCircle(transform.position, 0.05f, GroundMask))
         {
+            _isBreak = true;
             Ani.loop = false;
             Ani.AnimationName = aniVo;
             Invoke("RemoveObject", Ani.GetAnimationTime(aniVo));
