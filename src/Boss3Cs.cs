@@ -31,6 +31,8 @@ public class Boss3Cs : MonoBehaviour
     public GameObject snowball;
     public int blood;
     public int bloodDefault;
+    Coroutine combo1;
+    Coroutine effBidanh;
     private void OnEnable()
     {
         // Clones are hidden and blood refilled on each enable, so a re-enabled boss starts the
@@ -48,7 +50,7 @@ public class Boss3Cs : MonoBehaviour
         yield return new WaitUntil(() => Boss3Ani);
         Boss3Ani.initialSkinName = skinBinhThuong;
         Boss3Ani.Initialize(true);
-        StartCoroutine(Combo1());
+        combo1 = StartCoroutine(Combo1());
     }
     void Update()
     {
@@ -65,26 +67,29 @@ public class Boss3Cs : MonoBehaviour
                 {
                     Boss3Ani.initialSkinName = skinSml;
                     Boss3Ani.Initialize(true);
-                    // Combo1 also checks blood at the start of each cycle and ends once blood is
-                    // at or below half.
-                    StopCoroutine(Combo1());
+                    // The running Combo1 is stopped here; it also checks blood at the start of
+                    // each cycle and ends once blood is at or below half.
+                    StopCoroutine(combo1);
                     StartCoroutine(Combo2());
                 }
 
-                if (Boss3Ani.AnimationName == aniBiDanh)
+                if (Boss3Ani.AnimationName != aniBiDanh)
                 {
                     Bidanh();
                 }
                 // Red/white flash: 10 steps of 0.05 s, about 0.5 s.
-                StopCoroutine(EffBidanh());
-                StartCoroutine(EffBidanh());
+                if (effBidanh != null) StopCoroutine(effBidanh);
+                effBidanh = StartCoroutine(EffBidanh());
             }
-            else
+            else if (blood == 0)
             {
-                // Reached only on a hit at 0 blood, so bloodDefault 10 needs 11 hits. Player
-                // control is turned off before the death animation.
+                // Reached only on a hit at 0 blood, so bloodDefault 10 needs 11 hits; blood then
+                // drops below 0, so later hits do nothing. Player control is turned off and the
+                // pending moves are cancelled before the death animation.
+                blood--;
                 PlayerController_Mobile.Ins.controllerActive = false;
                 StopAllCoroutines();
+                CancelInvoke();
                 Die();                
                 Invoke("Win", 2f);
             }
@@ -108,7 +113,7 @@ public class Boss3Cs : MonoBehaviour
             yield return new WaitForSeconds(3f);
             Phanthan();
             yield return new WaitForSeconds(1.133f);
-            StartCoroutine(Combo1());
+            combo1 = StartCoroutine(Combo1());
         }
         else
         {
@@ -218,7 +223,7 @@ public class Boss3Cs : MonoBehaviour
             if (child)
             {
                 child.position = transform.position;
-                transform.rotation = Quaternion.identity;
+                child.rotation = Quaternion.identity;
             }
             else
             {
@@ -244,21 +249,23 @@ public class Boss3Cs : MonoBehaviour
                 {
                     Boss3Ani.initialSkinName = skinSml;
                     Boss3Ani.Initialize(true);
-                    StopCoroutine(Combo1());
+                    StopCoroutine(combo1);
                     StartCoroutine(Combo2());
                 }
 
-                if (Boss3Ani.AnimationName == aniBiDanh)
+                if (Boss3Ani.AnimationName != aniBiDanh)
                 {
                     Bidanh();
                 }
-                StopCoroutine(EffBidanh());
-                StartCoroutine(EffBidanh());
+                if (effBidanh != null) StopCoroutine(effBidanh);
+                effBidanh = StartCoroutine(EffBidanh());
             }
-            else
+            else if (blood == 0)
             {
+                blood--;
                 PlayerController_Mobile.Ins.controllerActive = false;
                 StopAllCoroutines();
+                CancelInvoke();
                 Die();                
                 Invoke("Win", 2f);
             }

@@ -142,6 +142,42 @@ public class LevelContentTests
     }
 
     [Fact]
+    public void Boss3ReactsToEachHitLeavesItsFirstComboAtHalfBloodAndDiesOnce()
+    {
+        using (var game = AtLevel(2, 12))
+        {
+            Boss3Cs boss = game.Find("Map/Monster/Boss3").GetComponent<Boss3Cs>();
+            Spine.Unity.SkeletonAnimation ani = boss.Boss3Ani;
+            // A hit (the G key) plays the hit reaction; a second one soon after flashes red for a whole step.
+            game.Do("press G");
+            Assert.Equal("bi danh", ani.AnimationName);
+            game.Do("press G");
+            Assert.Equal(0f, ani.skeleton.g);
+            Engine.Step();
+            Assert.Equal(0f, ani.skeleton.g);
+            // At half blood the first combo (summon, then clones) gives way to the second (both at once).
+            game.Do("press G", "press G", "press G");
+            Assert.Equal(5, boss.blood);
+            var seen = new System.Collections.Generic.HashSet<string>();
+            for (int i = 0; i < 8 * 60 && ani.AnimationName != "phan than & trieu hoi"; i++, Engine.Step()) seen.Add(ani.AnimationName);
+            Assert.Equal("phan than & trieu hoi", ani.AnimationName);
+            Assert.DoesNotContain("trieu hoi", seen);
+            Assert.DoesNotContain("phan than", seen);
+            // Killed while its clones and its return to idle are pending: it stays dead, no clone comes, and a
+            // later hit does not complete the level again.
+            for (int i = 0; i < 6; i++) game.Do("press G");
+            game.Do("wait 0.4");
+            Assert.Equal("chet", ani.AnimationName);
+            game.Do("wait 1");
+            Assert.False(game.Active("Map/Monster/Boss3/Clone1"));
+            game.Do("wait 1");
+            Assert.True(game.Active("GamePlay/HUD/PanelComplete"));
+            game.Do("press G", "wait 2.5");
+            Assert.Equal(1, game.Log.Count(l => l.StartsWith("AdMob interstitial shown")));
+        }
+    }
+
+    [Fact]
     public void Boss2sAcidBurstsIntoAPickupOrAnEnemyAndIsThrownAgainFromThePool()
     {
         using (var game = AtLevel(1, 12))
