@@ -35,14 +35,15 @@ public class Boss3Clone1 : MonoBehaviour
         }
         // Waits until the animation reference is assigned.
         yield return new WaitUntil(()=>ani);
-        ani.skeleton.a = 1;
-        // Ten passes of 0.1 s each, so the flicker takes about 1 s.
+        ani.skeleton.a = 0;
+        // Ten passes of 0.1 s each: alpha flickers up from 0 to 1 in the first four, and the
+        // strike follows at about 1 s.
         for (int i = 0; i < 10; i++)
         {
             if (ani.skeleton.a < 1)
-                ani.skeleton.a -= 0.2f;
+                ani.skeleton.a = Mathf.Clamp01(ani.skeleton.a - 0.2f);
             yield return new WaitForSeconds(0.05f);
-            ani.skeleton.a += 0.4f;
+            ani.skeleton.a = Mathf.Clamp01(ani.skeleton.a + 0.4f);
             yield return new WaitForSeconds(0.05f);
         }
         Xuathien();
@@ -73,10 +74,10 @@ public class Boss3Clone1 : MonoBehaviour
     {
         for (int i = 0; i < 10; i++)
         {
-            if (ani.skeleton.a < 1)
-                ani.skeleton.a -= 0.2f;
+            if (ani.skeleton.a > 0)
+                ani.skeleton.a = Mathf.Clamp01(ani.skeleton.a + 0.2f);
             yield return new WaitForSeconds(0.05f);
-            ani.skeleton.a += 0.4f;
+            ani.skeleton.a = Mathf.Clamp01(ani.skeleton.a - 0.4f);
             yield return new WaitForSeconds(0.05f);
         }
         gameObject.SetActive(false);

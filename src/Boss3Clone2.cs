@@ -35,13 +35,13 @@ public class Boss3Clone2 : MonoBehaviour
             transform.position = parent.lstPosPT[3];
         }
         yield return new WaitUntil(() => ani);
-        ani.skeleton.a = 1;
+        ani.skeleton.a = 0;
         for (int i = 0; i < 10; i++)
         {
             if (ani.skeleton.a < 1)
-                ani.skeleton.a -= 0.2f;
+                ani.skeleton.a = Mathf.Clamp01(ani.skeleton.a - 0.2f);
             yield return new WaitForSeconds(0.05f);
-            ani.skeleton.a += 0.4f;
+            ani.skeleton.a = Mathf.Clamp01(ani.skeleton.a + 0.4f);
             yield return new WaitForSeconds(0.05f);
         }
         Xuathien();
@@ -51,7 +51,8 @@ public class Boss3Clone2 : MonoBehaviour
         ani.AnimationName = string.Empty;
         ani.loop = false;
         ani.AnimationName = "dap ca";
-        // Damage at 0.45 s; fade-out begins at 0.6 s and lasts about 1 s.
+        // Damage at 0.45 s; fade-out begins at 0.6 s, reaches alpha 0 in 0.4 s and deactivates
+        // the clone about 1 s after it began.
         Invoke("BossAttack", 0.45f);
         Invoke("Off", 0.6f);
     }
@@ -72,10 +73,10 @@ public class Boss3Clone2 : MonoBehaviour
     {
         for (int i = 0; i < 10; i++)
         {
-            if (ani.skeleton.a < 1)
-                ani.skeleton.a -= 0.2f;
+            if (ani.skeleton.a > 0)
+                ani.skeleton.a = Mathf.Clamp01(ani.skeleton.a + 0.2f);
             yield return new WaitForSeconds(0.05f);
-            ani.skeleton.a += 0.4f;
+            ani.skeleton.a = Mathf.Clamp01(ani.skeleton.a - 0.4f);
             yield return new WaitForSeconds(0.05f);
         }
         gameObject.SetActive(false);

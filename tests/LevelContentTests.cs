@@ -178,6 +178,28 @@ public class LevelContentTests
     }
 
     [Fact]
+    public void Boss3sClonesFlickerInStrikeWholeAndFadeOut()
+    {
+        using (var game = AtLevel(2, 12))
+        {
+            var clones = new[] { game.Find("Map/Monster/Boss3/Clone1").GetComponent<Boss3Clone1>().ani, game.Find("Map/Monster/Boss3/Clone2").GetComponent<Boss3Clone2>().ani };
+            var frames = new[] { new System.Collections.Generic.List<(string, float)>(), new System.Collections.Generic.List<(string, float)>() };
+            for (int i = 0; i < 10 * 60 && !clones[0].gameObject.activeSelf; i++) Engine.Step();
+            for (int i = 0; i < 4 * 60 && clones.Any(c => c.gameObject.activeSelf); i++, Engine.Step())
+                for (int c = 0; c < 2; c++)
+                    if (clones[c].gameObject.activeSelf) frames[c].Add((clones[c].AnimationName, clones[c].skeleton.a));
+            Assert.All(clones, c => Assert.False(c.gameObject.activeSelf));
+            foreach (var f in frames)
+            {
+                int strike = f.FindIndex(x => x.Item1 == "dap ca");
+                Assert.Equal(1f, f[strike].Item2);
+                Assert.Contains(f.Take(strike), x => x.Item2 < 1);
+                Assert.Equal(0f, f[f.Count - 1].Item2, 3);
+            }
+        }
+    }
+
+    [Fact]
     public void Boss2sAcidBurstsIntoAPickupOrAnEnemyAndIsThrownAgainFromThePool()
     {
         using (var game = AtLevel(1, 12))
