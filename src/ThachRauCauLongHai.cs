@@ -51,9 +51,8 @@ public class ThachRauCauLongHai : MonoBehaviour
         IsDamping = false;
         PhunLua();
         Cloud.SetActive(true);
-        // Starts at 10 regardless of Hp, which GetDam uses as the maximum for its half-health
-        // test.
-        _currentHP = 10;
+        // Starts at Hp, which GetDam also uses as the maximum for its half-health test.
+        _currentHP = Hp;
         Ani.skeletonDataAsset = SpineAsset1;
         Ani.loop = true;
         Ani.AnimationName = aniNghi;
@@ -262,7 +261,7 @@ public class ThachRauCauLongHai : MonoBehaviour
     {
         // Only starts a ram when no attack animation is playing; EndTanCong clears the flag.
         if (IsAttacking) return;
-        IsAttacking = false;
+        IsAttacking = true;
         RunTanCongAnimation();
 
         var _rig = PlayerController_Mobile.Ins.GetComponent<Rigidbody2D>();

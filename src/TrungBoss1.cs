@@ -86,7 +86,7 @@ public class TrungBoss1 : MonoBehaviour
                 if (item)
                 {
                     item.position = transform.position;
-                    transform.rotation = Quaternion.identity;
+                    item.rotation = Quaternion.identity;
                 }
                 else
                 {
@@ -108,7 +108,7 @@ public class TrungBoss1 : MonoBehaviour
             if (ene)
             {
                 ene.position = transform.position;
-                transform.rotation = Quaternion.identity;
+                ene.rotation = Quaternion.identity;
             }
             else
             {

@@ -200,6 +200,31 @@ public class LevelContentTests
     }
 
     [Fact]
+    public void Boss2RamsOnceAtATimeAndDiesAfterTheHitsItIsSetTo()
+    {
+        using (var game = new GameRun())
+        {
+            // A designer's Hp of 4: four hits while it is vulnerable kill it.
+            Resources.Load<ThachRauCauLongHai>("Prefabs/Enemy/Boss2").Hp = 4;
+            game.ToMapScreen();
+            game.PlayLevel(1, 12);
+            ThachRauCauLongHai boss = game.Find("Map/Monster/Boss2").GetComponent<ThachRauCauLongHai>();
+            // Within its reach the player is pushed back once by a ram, not again each frame.
+            Rigidbody2D body = Player.GetComponent<Rigidbody2D>();
+            Player.transform.position = new Vector3(11.1f, -5.9f);
+            for (int i = 0; i < 60 && body.velocity.x > -9.99f; i++) Engine.Step();
+            Assert.Equal(-10f, body.velocity.x, 2);
+            game.Do("wait 0.05");
+            Assert.True(body.velocity.x > -9.9f);
+            // Away from its acid until it is vulnerable (12 s from its start).
+            game.Do("axis Horizontal -1", "wait 1.5", "axis Horizontal 0");
+            for (int i = 0; i < 15 * 60 && boss.NoDam; i++) Engine.Step();
+            for (int i = 0; i < 4; i++) game.Do("press G", "wait 0.4");
+            Assert.Equal("chet 1", boss.Ani.AnimationName);
+        }
+    }
+
+    [Fact]
     public void Boss2sAcidBurstsIntoAPickupOrAnEnemyAndIsThrownAgainFromThePool()
     {
         using (var game = AtLevel(1, 12))
