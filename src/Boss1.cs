@@ -80,14 +80,14 @@ public class Boss1 : MonoBehaviour
         skAni.loop = false;
         skAni.AnimationName = "bi danh";
         // Each hit costs 10. With bloodDefault 100, hits 5 to 9 (blood 50 down to 10) reapply the
-        // damaged skin, and hit 10 schedules Die after 1 s.
+        // damaged skin, and hit 10 schedules Die after 1 s; later hits schedule nothing.
         blood -= 10;
         if (blood > 0 && blood <= bloodDefault / 2)
         {
             ChangeSkin();
             Invoke("Fly", 0.4f);
         }
-        else if (blood <= 0)
+        else if (blood <= 0 && blood + 10 > 0)
         {
             Invoke("Die", 1); // destroy =))          
         }

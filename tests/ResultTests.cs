@@ -44,9 +44,10 @@ public class ResultTests
         {
             game.ToMapScreen();
             game.PlayLevel(0, 12);
-            // As Boss1's defeat does.
-            SKGamePlayUI.Ins.SetComplete();
-            game.Do("wait 3");
+            // Ten hits (the G key) beat Boss1; a hit after its defeat completes the level no second time.
+            for (int i = 0; i < 10; i++) game.Do("press G");
+            game.Do("wait 3.5", "press G", "wait 3.5");
+            Assert.Equal(1, game.Log.FindAll(l => l.StartsWith("AdMob interstitial shown")).Count);
             int before = GamePlayManager.countEnemy;
             game.Do("click GamePlay/HUD/PanelComplete/Box/BtnNext", "wait 0.5");
             Assert.Equal(1, MapLevelManager.Instance.CurMap);
