@@ -47,7 +47,7 @@ public class ResultTests
             // Ten hits (the G key) beat Boss1; a hit after its defeat completes the level no second time.
             for (int i = 0; i < 10; i++) game.Do("press G");
             game.Do("wait 3.5", "press G", "wait 3.5");
-            Assert.Equal(1, game.Log.FindAll(l => l.StartsWith("AdMob interstitial shown")).Count);
+            Assert.Single(game.Log, l => l.StartsWith("AdMob interstitial shown"));
             int before = GamePlayManager.countEnemy;
             game.Do("click GamePlay/HUD/PanelComplete/Box/BtnNext", "wait 0.5");
             Assert.Equal(1, MapLevelManager.Instance.CurMap);
