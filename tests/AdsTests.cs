@@ -34,15 +34,25 @@ public class AdsTests
     {
         using (var game = new GameRun())
         {
-            game.Do("wait 0.5");
-            Assert.Contains("API load failed!", game.Log);
-            Assert.Contains("UA-00000000-1", File.ReadAllText(Path.Combine(game.Data, "AppInfor.xml")));
-            game.Start();
-            game.Do("wait 0.5");
-            Assert.Contains("Load data from device", game.Log);
-            Assert.Equal("UA-00000000-1", ManagerAds.Instance.AppInfor.Analytics);
-            Assert.Empty(game.Errors);
+            TheBundledConfigIsSavedAndReadAgainAfterARestart(game);
         }
+    }
+
+    /// <summary>
+    /// The config failed to load: the bundled one is used and saved, and a restart within the day reads it
+    /// from the device without errors.
+    /// </summary>
+    static void TheBundledConfigIsSavedAndReadAgainAfterARestart(GameRun game)
+    {
+        game.Do("wait 0.5");
+        Assert.Contains("API load failed!", game.Log);
+        Assert.Contains("UA-00000000-1", File.ReadAllText(Path.Combine(game.Data, "AppInfor.xml")));
+        Assert.NotNull(GoogleAds.Instance);
+        game.Start();
+        game.Do("wait 0.5");
+        Assert.Contains("Load data from device", game.Log);
+        Assert.Equal("UA-00000000-1", ManagerAds.Instance.AppInfor.Analytics);
+        Assert.Empty(game.Errors);
     }
 
     [Fact]
@@ -101,15 +111,7 @@ public class AdsTests
         using (var server = new ConfigServer(xml => "Service unavailable"))
         using (var game = new GameRun(configUrl: server.ConfigUrl))
         {
-            game.Do("wait 0.5");
-            Assert.Contains("API load failed!", game.Log);
-            Assert.Contains("UA-00000000-1", File.ReadAllText(Path.Combine(game.Data, "AppInfor.xml")));
-            Assert.NotNull(GoogleAds.Instance);
-            game.Start(server.ConfigUrl);
-            game.Do("wait 0.5");
-            Assert.Contains("Load data from device", game.Log);
-            Assert.Equal("UA-00000000-1", ManagerAds.Instance.AppInfor.Analytics);
-            Assert.Empty(game.Errors);
+            TheBundledConfigIsSavedAndReadAgainAfterARestart(game);
         }
     }
 

@@ -6,13 +6,7 @@ public class EnemyTests
 {
     static PlayerController_Mobile Player => PlayerController_Mobile.Ins;
 
-    static GameRun AtLevel(int level)
-    {
-        var game = new GameRun();
-        game.ToMapScreen();
-        game.PlayLevel(0, level - 1);
-        return game;
-    }
+    static GameRun AtLevel(int level) => LevelContentTests.AtLevel(0, level - 1);
 
     static void Step(float seconds)
     {

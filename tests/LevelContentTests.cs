@@ -7,7 +7,7 @@ public class LevelContentTests
 {
     static PlayerController_Mobile Player => PlayerController_Mobile.Ins;
 
-    static GameRun AtLevel(int map, int level)
+    internal static GameRun AtLevel(int map, int level)
     {
         var game = new GameRun();
         game.ToMapScreen();
