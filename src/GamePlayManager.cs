@@ -379,11 +379,11 @@ public class GamePlayManager : MapBase
 		minX = Map.Left;
 		maxX = Map.Right;
 
-		ProCamera2DNumericBoundaries _2d = Camera.main.GetComponent<ProCamera2DNumericBoundaries> ();
-		_2d.TopBoundary = Map.Top;
-		_2d.LeftBoundary = Map.Left;
-		_2d.BottomBoundary = Map.Bottom;
-		_2d.RightBoundary = Map.Right;
+		ProCamera2DNumericBoundaries boundaries = Camera.main.GetComponent<ProCamera2DNumericBoundaries> ();
+		boundaries.TopBoundary = Map.Top;
+		boundaries.LeftBoundary = Map.Left;
+		boundaries.BottomBoundary = Map.Bottom;
+		boundaries.RightBoundary = Map.Right;
 
 		for (int k = 0; k < Map.Layers.Count; k++) {
 			if (Map.Layers [k].Name == "map") {
@@ -460,7 +460,7 @@ public class GamePlayManager : MapBase
 			}
 			if (newObj == null) {
 				newObj = new GameObject (obj.Items[i].Name);
-				newObj.AddComponent<BoxCollider2D> ().size = new Vector2 (0.64f, 0.64f);
+				newObj.AddComponent<BoxCollider2D> ().size = new Vector2 (TileSize, TileSize);
 				newObj.transform.SetParent (trnCheckLimit);
 			}
 			newObj.transform.position = obj.Items[i].Position;
@@ -830,9 +830,9 @@ public class GamePlayManager : MapBase
 	private void NewInitObject(TileLayer layer){
 		List<TileInfor> items = layer.Items;
 		int length = items.Count;
-		// lenght2 is declared outside the loop and only some cases set it, so a tile can reuse the
+		// variant is declared outside the loop and only some cases set it, so a tile can reuse the
 		// variant left by an earlier tile, for example a Spring after a size-3 Rock.
-		int lenght2 = 0;
+		int variant = 0;
 		for (int i = 0; i < length; i++) {
 
 			TypeObjects type = TypeObjects.None;
@@ -842,39 +842,39 @@ public class GamePlayManager : MapBase
 				break;
 			case 7:
 				type = TypeObjects.Rock;
-				lenght2 = 1;
+				variant = 1;
 				break;
 			case 8:
 				type = TypeObjects.Rock;
-				lenght2 = 2;
+				variant = 2;
 				break;
 			case 10:
 				type = TypeObjects.Rock;
-				lenght2 = 3;
+				variant = 3;
 				break;
 			case 9:
 				type = TypeObjects.HideItem;
-				lenght2 = 0;
+				variant = 0;
 				break;
 			case 54:
 				type = TypeObjects.HideItem;
-				lenght2 = 1;
+				variant = 1;
 				break;
 			case 37:
 				type = TypeObjects.HideItem;
-				lenght2 = 2;
+				variant = 2;
 				break;
 			case 52:
 				type = TypeObjects.HideItem;
-				lenght2 = 3;
+				variant = 3;
 				break;
 			case 38:
 				type = TypeObjects.HideItem;
-				lenght2 = 4;
+				variant = 4;
 				break;
 			case 53:
 				type = TypeObjects.HideItem;
-				lenght2 = 5;
+				variant = 5;
 				break;
 			case 33:
 				type = TypeObjects.Egg;
@@ -927,7 +927,7 @@ public class GamePlayManager : MapBase
 			// pooling; its position also becomes posInit, which Init later copies into the respawn
 			// checkpoint.
 			if (items [i].TileIndex == 69) {
-				PlayerController_Mobile.Ins.transform.position = (Vector3)(PlayerController_Mobile.Ins.posInit = items[i].TilePosition);
+				PlayerController_Mobile.Ins.transform.position = PlayerController_Mobile.Ins.posInit = items[i].TilePosition;
 				PlayerController_Mobile.Ins.CheckDie ();
 			} else {
 				SKObject o = null;
@@ -946,7 +946,7 @@ public class GamePlayManager : MapBase
 				o.transform.position = items [i].TilePosition;
 				o.transform.SetParent (trnObjects);
 				o.idMap = items [i].TileIndex;
-				o.Init (type, lenght2);
+				o.Init (type, variant);
 				if (type == TypeObjects.HuongDan) {
 					listHuongDan.Add (o.transform);
 				}
@@ -1114,26 +1114,26 @@ public class GamePlayManager : MapBase
 				break;
 
 			}
-			SKItemPlayer t1 = null;
+			SKItemPlayer item = null;
 			for (int j = 0; j < trnItem.childCount; j++) {
 				Transform t = trnItem.GetChild (j);
 				if (!t.gameObject.activeSelf && t.name == type.ToString()) {
-					t1 = t.GetComponent<SKItemPlayer> ();
+					item = t.GetComponent<SKItemPlayer> ();
 					t.gameObject.SetActive (true);
 					break;
 				}
 			}
-			if (t1 == null) {
-				t1 = GetItem (type.ToString ()).GetComponent<SKItemPlayer> ();
-				t1.transform.SetParent (trnItem);
-				t1.name = type.ToString ();
+			if (item == null) {
+				item = GetItem (type.ToString ()).GetComponent<SKItemPlayer> ();
+				item.transform.SetParent (trnItem);
+				item.name = type.ToString ();
 			}
-			t1.transform.position = items[i].TilePosition;
-			t1.Init (type);
+			item.transform.position = items[i].TilePosition;
+			item.Init (type);
 			// Stars are collected so other code can reach this map's star pickups. The list is
 			// cleared at the start of every CreateMap.
 			if (type == TypeItemPlayer.Star) {
-				listStars.Add (t1.transform);
+				listStars.Add (item.transform);
 			}
 		}
 	}
