@@ -131,7 +131,6 @@ public class ManagerAds : AdsBase
             else
             {
                 print("Network not avaible");
-                var appInfor = FileController.ReadFile<AppInfor>(AppInforKey);
                 if (FileController.ReadFile<AppInfor>(AppInforKey) == null
                     || FileController.ReadFile<AdsInfor>(AdsInforKey) == null)
                 {
@@ -235,10 +234,10 @@ public class ManagerAds : AdsBase
             XmlNode newsNode = xmlDoc.DocumentElement.SelectSingleNode("app_info");
             if (newsNode != null)
             {
-                XmlNode newnode = newsNode.SelectSingleNode("name");
-                if (newnode != null)
+                XmlNode nameNode = newsNode.SelectSingleNode("name");
+                if (nameNode != null)
                 {
-                    AppInfor.Name = newnode.InnerText;
+                    AppInfor.Name = nameNode.InnerText;
                 }
 
                 XmlNode packageNode = newsNode.SelectSingleNode("package");
@@ -247,16 +246,16 @@ public class ManagerAds : AdsBase
                     AppInfor.Package = packageNode.InnerText;
                 }
 
-                XmlNode generalNode = newsNode.SelectSingleNode("analytics");
-                if (generalNode != null)
+                XmlNode analyticsNode = newsNode.SelectSingleNode("analytics");
+                if (analyticsNode != null)
                 {
-                    AppInfor.Analytics = generalNode.InnerText;
+                    AppInfor.Analytics = analyticsNode.InnerText;
                 }
 
-                XmlNode nameNode = newsNode.SelectSingleNode("facebook_name");
-                if (nameNode != null)
+                XmlNode facebookNameNode = newsNode.SelectSingleNode("facebook_name");
+                if (facebookNameNode != null)
                 {
-                    AppInfor.FacebookName = nameNode.InnerText;
+                    AppInfor.FacebookName = facebookNameNode.InnerText;
                 }
 
                 XmlNode appIdNode = newsNode.SelectSingleNode("facebook_appid");
@@ -307,16 +306,16 @@ public class ManagerAds : AdsBase
                 XmlNode admobNode2 = newsNode.SelectSingleNode("admob");
                 if (admobNode2 != null)
                 {
-                    XmlNode popupNode = admobNode2.SelectSingleNode("video");
-                    if (popupNode != null)
+                    XmlNode videoNode = admobNode2.SelectSingleNode("video");
+                    if (videoNode != null)
                     {
-                        AdsInfor.AdmobVideoId = popupNode.InnerText;
+                        AdsInfor.AdmobVideoId = videoNode.InnerText;
                     }
                 }
-                XmlNode unityAdsNode3 = newsNode.SelectSingleNode("unity_ads");
-                if (unityAdsNode3 != null)
+                XmlNode unityAdsNode = newsNode.SelectSingleNode("unity_ads");
+                if (unityAdsNode != null)
                 {
-                    XmlNode adsIdNode = unityAdsNode3.SelectSingleNode("app_id");
+                    XmlNode adsIdNode = unityAdsNode.SelectSingleNode("app_id");
                     if (adsIdNode != null)
                     {
                         AdsInfor.UnityAdsId = adsIdNode.InnerText;
@@ -408,12 +407,11 @@ public class ManagerAds : AdsBase
             }
             if (UseMoreGame)
             {
-                GameObject moreGame = Instantiate(Resources.Load<GameObject>(MoreGameKey).gameObject, transform) as GameObject;
+                GameObject moreGame = Instantiate(Resources.Load<GameObject>(MoreGameKey).gameObject, transform);
                 
                 if (moreGame != null)
                 {
-                    var component = moreGame.GetComponent<MoreGame>();
-                    component.LoadMoreGame(Mores);
+                    moreGame.GetComponent<MoreGame>().LoadMoreGame(Mores);
                 }
             }
 
@@ -460,9 +458,9 @@ public class ManagerAds : AdsBase
             print("Create moregame folder");
             di.Create();
         }
-        foreach(FileInfo files in di.GetFiles()) 
+        foreach(FileInfo file in di.GetFiles()) 
         {
-            files.Delete();
+            file.Delete();
         }
         
         for (int i = 0; i < moreGames.Count; i++)
