@@ -152,9 +152,9 @@ public class MapLevelManager : MonoBehaviour {
             {
                 LevelItemUI level = LevelItems[i];
                 level.gameObject.SetActive(true);
-                int temp = i;
+                int levelIndex = i;
                 level.transform.localScale = Vector3.zero;
-                level.transform.DOMove(LevelItems[i].transform.position, 0f).SetDelay(i / 20f).OnComplete(() => { level.SetInfor(MapLevelInfor.Maps[CurMap].Levels[temp]); });
+                level.transform.DOMove(LevelItems[i].transform.position, 0f).SetDelay(i / 20f).OnComplete(() => { level.SetInfor(MapLevelInfor.Maps[CurMap].Levels[levelIndex]); });
                 level.transform.DOScale(Vector3.one, 0.3f).SetDelay(i / 20f).SetEase(Ease.OutBack);
             }
         }

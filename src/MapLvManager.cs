@@ -75,8 +75,8 @@ public class MapLvManager : MonoBehaviour, IPointerClickHandler
     public void OnPointerClick(PointerEventData eventData)
     {
 
-        Vector2 v2 = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
-        RaycastHit2D hit = Physics2D.Raycast(v2, Vector2.zero);
+        Vector2 worldPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        RaycastHit2D hit = Physics2D.Raycast(worldPoint, Vector2.zero);
         if (hit)
         {
             if (hit.transform != eventData.pointerCurrentRaycast.gameObject.transform)

@@ -55,8 +55,8 @@ public class OfflineAds : MonoBehaviour
         {
             return;
         }
-        var infor = Random.Range(0, ManagerAds.Instance.Mores.Count);
-        Fulls[(int)_screenType].SetInfor(ManagerAds.Instance.Mores[infor]);
+        var index = Random.Range(0, ManagerAds.Instance.Mores.Count);
+        Fulls[(int)_screenType].SetInfor(ManagerAds.Instance.Mores[index]);
         Fulls[(int)_screenType].gameObject.SetActive(true);
         // Starts one canvas height below the screen, then slides up to 0 in 0.3 s.
         Fulls[(int)_screenType].GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, -GetComponent<RectTransform>().sizeDelta.y);
@@ -74,8 +74,8 @@ public class OfflineAds : MonoBehaviour
             return;
         }
         print("Offline ads show banner");
-        var infor = Random.Range(0, ManagerAds.Instance.Mores.Count);
-        Banners[(int)_screenType].SetInfor(ManagerAds.Instance.Mores[infor]);
+        var index = Random.Range(0, ManagerAds.Instance.Mores.Count);
+        Banners[(int)_screenType].SetInfor(ManagerAds.Instance.Mores[index]);
 
         var rectTransform = Banners[(int)_screenType].GetComponent<RectTransform>();
         // Kills any running slide so the new one does not fight it, then starts the banner one
