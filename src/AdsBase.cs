@@ -13,8 +13,7 @@ public class AdsBase : MonoBehaviour {
     public static AdsBase instance {
         get {
             if (_instanceOfAdsBase == null) {
-                var g = new GameObject("RenvezaSDK");
-                g.AddComponent<AdsBase>();
+                new GameObject("RenvezaSDK").AddComponent<AdsBase>();
             }
             return _instanceOfAdsBase;
         }
