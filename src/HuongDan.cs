@@ -14,9 +14,9 @@ public class HuongDan : MonoBehaviour
     {
         spriteRenderHuongDan.enabled = false;
     }
-    void InitHuongDan(int pr)
+    void InitHuongDan(int prId)
     {
-        id = pr;
+        id = prId;
         spriteRenderHuongDan.enabled = false;
         // Needs id to be a valid index into the DataManager sprite list.
         spriteRenderHuongDan.sprite = DataManager.Instance.spritesHuongDan[id];

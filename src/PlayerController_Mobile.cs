@@ -171,34 +171,34 @@ public class PlayerController_Mobile : MonoBehaviour
 	private void Xoay()
 	{
 		arrowMap = Random.Range(0, 4);
-		var pr = 0f;
+		var angle = 0f;
 		switch (arrowMap)
 		{
 			case 0:
 				valuex = 1;
 				valuey = 0;
-				pr = 0;
+				angle = 0;
 				dx = 1;
 				dy = 0;
 				break;
 			case 1:
 				valuex = 0;
 				valuey = -1;
-				pr = 90;
+				angle = 90;
 				dx = 0;
 				dy = 1;
 				break;
 			case 2:
 				valuex = -1;
 				valuey = 0;
-				pr = 180;
+				angle = 180;
 				dx = -1;
 				dy = 0;
 				break;
 			case 3:
 				valuex = 0;
 				valuey = 1;
-				pr = 270;
+				angle = 270;
 				dx = 0;
 				dy = -1;
 				break;
@@ -206,8 +206,8 @@ public class PlayerController_Mobile : MonoBehaviour
 		}
 
 		isRotation = true;
-		Rotation.Invoke(pr);
-		transform.DORotate(new Vector3(0, 0, pr), 2f).OnUpdate(() =>
+		Rotation.Invoke(angle);
+		transform.DORotate(new Vector3(0, 0, angle), 2f).OnUpdate(() =>
 		{
 			Camera.main.transform.rotation = transform.rotation;
 		}).OnComplete(() =>

@@ -156,10 +156,10 @@ public class PopupShop : MonoBehaviour {
             }
         }
 
-        var a = ObscuredPrefs.GetInt("coin") + string.Empty;
+        var coin = ObscuredPrefs.GetInt("coin") + string.Empty;
         
-        PanelShop.Instance.txtCoin.text = a;
-        MapLvManager.Instance.txtCoin.text = a;
+        PanelShop.Instance.txtCoin.text = coin;
+        MapLvManager.Instance.txtCoin.text = coin;
 
     }
 

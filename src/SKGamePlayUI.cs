@@ -71,9 +71,9 @@ public class SKGamePlayUI : MonoBehaviour
         }
     }
 
-    public void SetWeaponText(int weaPons)
+    public void SetWeaponText(int weapons)
     {
-        txtWeapon.text = weaPons + string.Empty;
+        txtWeapon.text = weapons + string.Empty;
     }
 
     /// <summary>

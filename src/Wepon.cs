@@ -44,16 +44,16 @@ public class Wepon : MonoBehaviour
 
     void Update()
     {
-        Rigidbody2D rb1 = GetComponent<Rigidbody2D>();
+        Rigidbody2D rb = GetComponent<Rigidbody2D>();
         // Looks 0.3 units ahead along the current velocity; on a hit the velocity is mirrored
         // about the surface normal.
-        RaycastHit2D ray = Physics2D.Raycast(transform.position, rb1.velocity, 0.3f, collisionMask);
+        RaycastHit2D ray = Physics2D.Raycast(transform.position, rb.velocity, 0.3f, collisionMask);
         if (ray)
         {
-            Vector2 reflection = Vector2.Reflect(rb1.velocity, ray.normal);
-            rb1.velocity = reflection;
+            Vector2 reflection = Vector2.Reflect(rb.velocity, ray.normal);
+            rb.velocity = reflection;
         }
-        rb1.angularVelocity = rotationSpeed;
+        rb.angularVelocity = rotationSpeed;
     }
 
     private void OnTriggerEnter2D(Collider2D other)
