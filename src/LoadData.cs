@@ -102,7 +102,7 @@ public class LoadData : MonoBehaviour {
                 continue;
             }
             // Passing true keeps world position, so the scale is reset to one straight after.
-            ItemQuest item = Instantiate(prefabQuest, content, true) as ItemQuest;
+            ItemQuest item = Instantiate(prefabQuest, content, true);
             item.transform.localScale = Vector3.one;
             listQuest.Add(item);
             item.Init(element);

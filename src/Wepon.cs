@@ -50,8 +50,7 @@ public class Wepon : MonoBehaviour
         RaycastHit2D ray = Physics2D.Raycast(transform.position, rb.velocity, 0.3f, collisionMask);
         if (ray)
         {
-            Vector2 reflection = Vector2.Reflect(rb.velocity, ray.normal);
-            rb.velocity = reflection;
+            rb.velocity = Vector2.Reflect(rb.velocity, ray.normal);
         }
         rb.angularVelocity = rotationSpeed;
     }
