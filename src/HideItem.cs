@@ -29,7 +29,7 @@ public class HideItem : MonoBehaviour
         }
         isOpen = true;
         ManagerSound.Instance.PlaySound(ManagerSound.Instance.Item);
-        items[id].transform.localPosition = new Vector3(0, 0.64f);
+        items[id].transform.localPosition = new Vector3(0, MapBase.TileSize);
         items[id].SetActive(true);
     }
 

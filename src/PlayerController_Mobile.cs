@@ -113,7 +113,7 @@ public class PlayerController_Mobile : MonoBehaviour
 
 	IEnumerator RunCheckDie()
 	{
-		float minY = -GamePlayManager.Instance.Height * 0.64f + 0.32f;
+		float minY = -GamePlayManager.Instance.Height * MapBase.TileSize + 0.32f;
 		yield return new WaitUntil(() => transform.position.y + 10 < minY);
 		gameObject.SetActive(false);
 		if (controllerActive)
