@@ -191,7 +191,7 @@ public class ThachRauCauLongHai : MonoBehaviour
             return;
         if (!NoDam) _currentHP--;
         // Below half health the skin shows damage and the alternating traps start once, every 5 s.
-        if ((float)_currentHP / (float)Hp < .5f)
+        if ((float)_currentHP / Hp < .5f)
         {
             // Hits while armoured still play the hurt animation and flags without lowering HP.
             if (NoDam) Ani.Skeleton.SetSkin(skinSml);

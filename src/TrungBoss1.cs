@@ -121,7 +121,7 @@ public class TrungBoss1 : MonoBehaviour
             // SetInit is sent whether the enemy was reused or freshly created.
             ene.SendMessage("SetInit", SendMessageOptions.DontRequireReceiver);
         }
-        GameObject explosion = Instantiate(EffManager.Ins.breakegg, transform.position, transform.rotation) as GameObject;
+        GameObject explosion = Instantiate(EffManager.Ins.breakegg, transform.position, transform.rotation);
         explosion.transform.SetParent(GamePlayManager.Instance.trnDestroy);
     }
 
