@@ -133,8 +133,7 @@ public class Boss1 : MonoBehaviour
     /// </summary>
     private void Attack()
     {
-        Vector2 pos = Camera.main.transform.position;
-        distance = pos.x - transform.position.x;
+        distance = Camera.main.transform.position.x - transform.position.x;
         CancelInvoke("Attack");
         Invoke("Attack", 6);
         if (right && distance > 0 && Mathf.Abs(distance) < 10 || !right && distance < 0 && Mathf.Abs(distance) < 10)

@@ -48,13 +48,11 @@ public class TrungBoss1 : MonoBehaviour
     IEnumerator MoveToPositionCurve(Vector3 startPosition, Vector3 endPosition, Vector3 bending, float timeToTravel)
     {
         float timeStamp = Time.time;
-        Vector3 vPos = new Vector3();
         WaitForEndOfFrame delay = new WaitForEndOfFrame();
         while (Time.time < (timeStamp + timeToTravel))
         {
             // Pos is re-read every frame, so changing it mid-flight redirects the end point.
-            vPos = Pos;
-            Vector3 currentPos = Vector3.Lerp(startPosition, vPos, (Time.time - timeStamp) / timeToTravel);
+            Vector3 currentPos = Vector3.Lerp(startPosition, Pos, (Time.time - timeStamp) / timeToTravel);
             // Sin(t*PI) is 0 at both ends and peaks at t=0.5, so with bending (0, 1.5, 0) the path
             // rises 1.5 units above the straight line at its midpoint and still lands on the ends.
             currentPos.x += bending.x * Mathf.Sin(Mathf.Clamp01((Time.time - timeStamp) / timeToTravel)
@@ -81,8 +79,7 @@ public class TrungBoss1 : MonoBehaviour
             // No weapon drops once weaPons reaches 4, and nothing else is spawned in that case.
             if (PlayerController_Mobile.Ins.weaPons < 4)
             {
-                string nameit = Weapon.name;
-                Transform item = GamePlayManager.Instance.GetTransformObject(nameit, GamePlayManager.Instance.trnItem);
+                Transform item = GamePlayManager.Instance.GetTransformObject(Weapon.name, GamePlayManager.Instance.trnItem);
                 if (item)
                 {
                     item.position = transform.position;
@@ -102,8 +99,7 @@ public class TrungBoss1 : MonoBehaviour
         {
             int rd1 = UnityEngine.Random.Range(0, 2);
             // Needs at least two entries in enemy, since the index is 0 or 1.
-            SKEnemy item1 = enemy[rd1];
-            string name = item1.name;
+            string name = enemy[rd1].name;
             Transform ene = GamePlayManager.Instance.GetTransformObject(name, GamePlayManager.Instance.trnMonster);
             if (ene)
             {
