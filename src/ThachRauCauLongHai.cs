@@ -279,9 +279,9 @@ public class ThachRauCauLongHai : MonoBehaviour
 
     void SpawnCucAxit()
     {
-        var Weapon = CucAxitPrefab.Spawn();
-        Weapon.transform.position = transform.position + Vector3.left;
+        var cucAxit = CucAxitPrefab.Spawn();
+        cucAxit.transform.position = transform.position + Vector3.left;
         // Acid is thrown left at 4–5 units/s with a random upward speed of 1–5.
-        Weapon.GetComponent<Rigidbody2D>().velocity = new Vector2(-UnityEngine.Random.Range(4f, 5f), UnityEngine.Random.Range(1f, 5f));
+        cucAxit.GetComponent<Rigidbody2D>().velocity = new Vector2(-UnityEngine.Random.Range(4f, 5f), UnityEngine.Random.Range(1f, 5f));
     }
 }
