@@ -42,11 +42,11 @@ public class BreakBar : MonoBehaviour
         // Back to the rest position, which the next shake is taken from.
         transform.position = old;
         // Three pieces at x offsets -0.5, 0 and +0.5.
-        GameObject eff1 = Instantiate(EffManager.Ins.breakBar, transform.position + new Vector3(-0.5f, 0), transform.rotation) as GameObject;
+        GameObject eff1 = Instantiate(EffManager.Ins.breakBar, transform.position + new Vector3(-0.5f, 0), transform.rotation);
         eff1.transform.SetParent(GamePlayManager.Instance.trnDestroy);
-        GameObject eff2 = Instantiate(EffManager.Ins.breakBar, transform.position, transform.rotation) as GameObject;
+        GameObject eff2 = Instantiate(EffManager.Ins.breakBar, transform.position, transform.rotation);
         eff2.transform.SetParent(GamePlayManager.Instance.trnDestroy);
-        GameObject eff3 = Instantiate(EffManager.Ins.breakBar, transform.position + new Vector3(0.5f, 0), transform.rotation) as GameObject;
+        GameObject eff3 = Instantiate(EffManager.Ins.breakBar, transform.position + new Vector3(0.5f, 0), transform.rotation);
         eff3.transform.SetParent(GamePlayManager.Instance.trnDestroy);
         GetComponent<BoxCollider2D>().enabled = false;
         GetComponent<SpriteRenderer>().enabled = false;

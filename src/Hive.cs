@@ -117,7 +117,7 @@ public class Hive : MonoBehaviour
         }
         else
         {
-            go = Instantiate(goBullet, trnBullet.position, Quaternion.identity) as Minion;
+            go = Instantiate(goBullet, trnBullet.position, Quaternion.identity);
         }
         // The name must stay "Minion" so the pool lookup above can find this object again.
         go.name = strNameBullet;

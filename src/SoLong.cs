@@ -43,7 +43,7 @@ public class SoLong : MonoBehaviour
         // Short delay lets the shot animation reach its firing frame before the projectile
         // appears.
         yield return new WaitForSeconds(0.1f);
-        (Instantiate(caugai, trnGun.transform.position, Quaternion.identity) as GameObject).SendMessage("Init");
+        Instantiate(caugai, trnGun.transform.position, Quaternion.identity).SendMessage("Init");
         yield return new WaitForSeconds(0.15f);
         cls.skAni.loop = true;
         cls.skAni.AnimationName = "nghi";

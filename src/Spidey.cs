@@ -69,7 +69,7 @@ public class Spidey : MonoBehaviour
             // when the drop is not a whole number of 0.64 steps.
             for (int i = 1; i < dot + (delta == 0 ? 0 : 1); i++)
             {
-                var newWeb = Instantiate(spriteWeb[0], trnWeb) as _2dxFX_Clipping;
+                var newWeb = Instantiate(spriteWeb[0], trnWeb);
                 newWeb.transform.localPosition = new Vector3(0, i * -discDot);
                 spriteWeb.Add(newWeb);
             }
@@ -92,7 +92,7 @@ public class Spidey : MonoBehaviour
         // Animation is frozen during the delay and resumes when the tween actually starts.
         cls.skAni.timeScale = 0;
         tweenMove = transform
-                    .DOMove(points[(isDown ? 0 : 1).GetHashCode()], 3)
+                    .DOMove(points[isDown ? 0 : 1], 3)
                     .SetDelay(isDown ? 3 : 0.5f)
                     .OnComplete(() => { isDown = !isDown; Move(); })
                     .OnStart(() => cls.skAni.timeScale = 1);
