@@ -47,9 +47,9 @@ public class Booger : MonoBehaviour
     /// Applies the direction and resumes movement. Move then travels deltaMove at .5 units per
     /// second.
     /// </summary>
-    private void GetDeltaMove(ArrowMove pr)
+    private void GetDeltaMove(ArrowMove prArrow)
     {
-        arrow = pr;
+        arrow = prArrow;
         switch (arrow)
         {
             case ArrowMove.Left:

@@ -106,13 +106,13 @@ public class Crysmush : MonoBehaviour
     /// <summary>
     /// Pushes up and sideways: 0 goes right, 1 goes left.
     /// </summary>
-    private void CheckHuong(int a)
+    private void CheckHuong(int huong)
     {
-        if (a == 0)
+        if (huong == 0)
         {
             rigid2d.AddForce(new Vector2(100, 300));
         }
-        else if (a == 1)
+        else if (huong == 1)
         {
             rigid2d.AddForce(new Vector2(-100, 300));
         }

@@ -108,8 +108,8 @@ public class CucAxit : MonoBehaviour
     // spawn enemy từ vị trí
     void SpawnEnemy()
     {
-        GameObject gameObject = Enemies[Random.Range(0, Enemies.Count)];
-        string name = gameObject.name;
+        GameObject prefab = Enemies[Random.Range(0, Enemies.Count)];
+        string name = prefab.name;
         var trn = GamePlayManager.Instance.GetTransformObject(name, GamePlayManager.Instance.trnMonster);
         if (trn)
         {
@@ -120,7 +120,7 @@ public class CucAxit : MonoBehaviour
         else
         {
             // spawn item
-            trn = Instantiate(gameObject).transform;
+            trn = Instantiate(prefab).transform;
             trn.name = name;
             trn.position = transform.position;
             trn.rotation = Quaternion.identity;

@@ -139,10 +139,9 @@ public class Gungun : MonoBehaviour
             float deltaX = trnPlayer.gameObject.transform.position.x - this.transform.position.x;
             float deltaY = trnPlayer.gameObject.transform.position.y - this.transform.position.y;
                
-            float radius = Mathf.Atan2(deltaY, deltaX);
+            float angle = Mathf.Atan2(deltaY, deltaX);
             // The +90 degrees rotates the sprite so its axis points at the player.
-            Quaternion rot = Quaternion.Euler(0, 0, radius * Mathf.Rad2Deg + 90);
-            this.transform.rotation = rot;
+            this.transform.rotation = Quaternion.Euler(0, 0, angle * Mathf.Rad2Deg + 90);
         }
     }
 }

@@ -109,10 +109,10 @@ public class Hive : MonoBehaviour
         Minion go = null;
         // Reuses a pooled Minion under trnMonster when one is available, otherwise instantiates a
         // new one.
-        Transform trn1 = GamePlayManager.Instance.GetTransformObject(strNameBullet, GamePlayManager.Instance.trnMonster);
-        if (trn1)
+        Transform trn = GamePlayManager.Instance.GetTransformObject(strNameBullet, GamePlayManager.Instance.trnMonster);
+        if (trn)
         {
-            go = trn1.GetComponent<Minion>();
+            go = trn.GetComponent<Minion>();
             go.transform.position = trnBullet.position;
         }
         else

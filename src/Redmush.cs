@@ -160,13 +160,13 @@ public class Redmush : MonoBehaviour
     {
         StopAllCoroutines();
     }
-    void CheckHuong(int a)
+    void CheckHuong(int huong)
     {
-        if (a == 0)
+        if (huong == 0)
         {
             rigid2d.AddForce(new Vector2(100, 300));
         }
-        else if (a == 1)
+        else if (huong == 1)
         {
             rigid2d.AddForce(new Vector2(-100, 300));
         }

@@ -97,10 +97,10 @@ public class Rockat : MonoBehaviour
     {
         if (e.Data.Name == "atk")
         {
-            BulletRockat a = Instantiate(bullet);
-            a.transform.SetParent(GamePlayManager.Instance.trnDestroy);
-            a.transform.position = gun.position;
-            a.Init(flip);
+            BulletRockat newBullet = Instantiate(bullet);
+            newBullet.transform.SetParent(GamePlayManager.Instance.trnDestroy);
+            newBullet.transform.position = gun.position;
+            newBullet.Init(flip);
             if (gameObject.activeSelf)
             {
                 StartCoroutine(Move());
@@ -114,10 +114,10 @@ public class Rockat : MonoBehaviour
     {
         if (e.Data.Name == "atk")
         {
-            BulletRockat a = Instantiate(bullet);
-            a.transform.SetParent(GamePlayManager.Instance.trnDestroy);
-            a.transform.position = gun.position;
-            a.Init(flip);
+            BulletRockat newBullet = Instantiate(bullet);
+            newBullet.transform.SetParent(GamePlayManager.Instance.trnDestroy);
+            newBullet.transform.position = gun.position;
+            newBullet.Init(flip);
 
             if (gameObject.activeSelf)
             {
