@@ -5,7 +5,7 @@ using UnityEngine.Serialization;
 public class Chuy : MonoBehaviour
 {
     private Vector3[] points;
-    Tweener tween1;
+    Tweener tweenSpin;
     bool isUp = true;
 
     void Update()
@@ -27,7 +27,7 @@ public class Chuy : MonoBehaviour
     {
         // One spin for the whole flight: each leg calls Move again, and a spin per leg would pile up.
         if (isInit)
-            tween1 = transform.DORotate(new Vector3(0, 0, 360), 1, RotateMode.FastBeyond360).SetEase(Ease.Linear)
+            tweenSpin = transform.DORotate(new Vector3(0, 0, 360), 1, RotateMode.FastBeyond360).SetEase(Ease.Linear)
             .SetLoops(-1, LoopType.Incremental);
         transform.DOMove((points[System.Convert.ToInt32(isUp)]), isUp ? 1 : 0.8f)
             

@@ -3,12 +3,12 @@ using UnityEngine;
 
 public class Cuato : MonoBehaviour
 {
-    Tweener tween1;
-    Tweener tween2;
+    Tweener tweenSpin;
+    Tweener tweenPath;
 
     public void StartPath(Vector3[] points)
     {
-        tween1 = transform.DORotate(new Vector3(0, 0, 360), 1, RotateMode.FastBeyond360).SetEase(Ease.Linear)
+        tweenSpin = transform.DORotate(new Vector3(0, 0, 360), 1, RotateMode.FastBeyond360).SetEase(Ease.Linear)
             .SetLoops(-1, LoopType.Incremental);
 
         transform.position = points[0];
@@ -25,18 +25,18 @@ public class Cuato : MonoBehaviour
         // Overrides the world position with a local one without z, because DOLocalPath works in
         // local space.
         transform.localPosition = (Vector2)points[0];
-         tween2 = transform.DOLocalPath(points, leng, PathType.Linear, PathMode.TopDown2D, 10, Color.white)
+         tweenPath = transform.DOLocalPath(points, leng, PathType.Linear, PathMode.TopDown2D, 10, Color.white)
             .SetOptions(closePath: false)
             .SetLoops(-1, LoopType.Yoyo)
             .SetEase(Ease.Linear);
-         tween1.Restart(true);
-         tween2.Restart(true);
+         tweenSpin.Restart(true);
+         tweenPath.Restart(true);
     }
 
     private void OnDisable()
     {
         transform.rotation = Quaternion.Euler(new Vector3(0,0,0));
-        tween1.Kill(true);
-        tween2.Kill(true);
+        tweenSpin.Kill(true);
+        tweenPath.Kill(true);
     }
 }
