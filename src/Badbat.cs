@@ -113,7 +113,7 @@ public class Badbat : MonoBehaviour
     IEnumerator RunCheckDie()
     {
         // Bottom limit is -Height*0.64+0.32. A Height of 10 gives -6.08.
-        var minY = -GamePlayManager.Instance.Height * 0.64f + 0.32f;
+        var minY = -GamePlayManager.Instance.Height * MapBase.TileSize + 0.32f;
         yield return new WaitUntil(() => transform.position.y < minY);
         gameObject.SetActive(false);
     }

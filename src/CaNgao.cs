@@ -192,7 +192,7 @@ public class CaNgao : MonoBehaviour
     /// </summary>
     private IEnumerator RunCheckDie()
     {
-        float minY = -GamePlayManager.Instance.Height * 0.64f + 0.32f;
+        float minY = -GamePlayManager.Instance.Height * MapBase.TileSize + 0.32f;
 
         yield return new WaitUntil(()=> { return transform.position.y < minY; });
 

@@ -166,7 +166,7 @@ public class Octo : MonoBehaviour
     {
         // Deactivates once it falls below the visible bottom; for example, Height 10 gives minY =
         // -6.08.
-        float minY = -GamePlayManager.Instance.Height * 0.64f + 0.32f;
+        float minY = -GamePlayManager.Instance.Height * MapBase.TileSize + 0.32f;
         yield return new WaitUntil(() => (transform.position.y < minY));
         gameObject.SetActive(false);
     }

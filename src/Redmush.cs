@@ -112,7 +112,7 @@ public class Redmush : MonoBehaviour
     IEnumerator RunCheckDie()
     {
         // Same off-screen bottom limit as the other enemies: -Height*0.64+0.32.
-        float minY = -GamePlayManager.Instance.Height * 0.64f+0.32f;
+        float minY = -GamePlayManager.Instance.Height * MapBase.TileSize+0.32f;
         yield return new WaitUntil(() => (transform.position.y < minY));
         gameObject.SetActive(false);
     }

@@ -25,7 +25,7 @@ public class Rock : MonoBehaviour
         {
             case 44:
                 // Only map 44 shrinks the collider; other maps keep the prefab size.
-                coll.size =  new Vector2(0.64f,0.64f);
+                coll.size =  new Vector2(MapBase.TileSize,MapBase.TileSize);
                 break;
         }
         idRock = id;

@@ -13,7 +13,7 @@ public class SKTrap : MonoBehaviour
     {
         collider2D = gameObject.AddComponent<BoxCollider2D>();
         // 0.64 matches the one-tile step the trap moves each cycle.
-        collider2D.size = new Vector2(0.64f, 0.64f);
+        collider2D.size = new Vector2(MapBase.TileSize, MapBase.TileSize);
     }
 
     internal void Init()
@@ -26,7 +26,7 @@ public class SKTrap : MonoBehaviour
     {
         // First call moves down 0.64 (isMov false), then each completed tween flips direction, so
         // the trap oscillates one 0.64 tile forever with 1.5 s pauses.
-        var delta = isMov ? 0.64f : -0.64f;
+        var delta = isMov ? MapBase.TileSize : -MapBase.TileSize;
 
         transform
         .DOMove(new Vector3(transform.position.x, transform.position.y + delta), 1)

@@ -21,7 +21,7 @@ public class Spidey : MonoBehaviour
     public Vector3[] points;
     public int dot;
     public float delta;
-    float discDot = 0.64f;
+    float discDot = MapBase.TileSize;
 
     internal bool isMove;
     Tweener tweenMove;
