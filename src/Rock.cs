@@ -19,7 +19,6 @@ public class Rock : MonoBehaviour
         coll = GetComponent<BoxCollider2D>();
         img = GetComponent<SpriteRenderer>();
         img.color = Color.white;
-        int level = GamePlayManager.level;
 
         switch (idMap)
         {
